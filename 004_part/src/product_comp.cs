@@ -1,0 +1,29 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using System.Web.Profile;
+using System.Text;
+using ChangeHope;
+
+public class product_comp : System.Web.UI.Page
+{
+    YX_sql Exsql = new YX_sql();
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        string templatestr = "";
+        StringBuilder temp = new StringBuilder();
+        ChangeHope_CMS cc = new ChangeHope_CMS();
+        templatestr = cc.GetMob("Product_Comp", cc.TemplateID());
+        templatestr = cc.GetUserTag(templatestr);
+        templatestr = cc.ReplaceHtmlTag(templatestr);
+        templatestr = cc.GetStaticTag(templatestr);
+        temp.Append(templatestr);
+        temp.Replace("{$Hope_Skin$}", cc.SitSkinName());
+        Response.Write(temp.ToString());
+
+    }
+}
