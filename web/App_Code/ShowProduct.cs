@@ -87,7 +87,7 @@ public class ShowProduct : System.Web.UI.Page
 
               Cooki.Value = "0";
               Response.Cookies.Add(Cooki);
-              Cooki.Value = Request.Cookies["showpro"].Value;
+              Cooki.Value = (Request.Cookies["showpro"] ?? Cooki).Value;
               Response.Cookies.Add(Cooki);
               HttpCookie obj = Response.Cookies["showpro"];
               obj.Value = obj.Value + "," + id;

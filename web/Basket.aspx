@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="Basket.aspx.cs" Inherits="Basket" %>

@@ -1,0 +1,8 @@
+<%@ Application Language="C#" %>
+<script runat="server">
+    void Application_Start(object sender, EventArgs e)
+    {
+        // 网站地址，后台页面以它作标题
+        Application["http"] = ChangeHope.ChangHope_DB.Retint("select YX_WebUrl from YX_WebInfo");
+    }
+</script>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="Pinglun.aspx.cs" Inherits="Pinglun" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="ProductSearchResult.aspx.cs" Inherits="HSearchResult" %>

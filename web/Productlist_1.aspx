@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="Productlist_1.aspx.cs" Inherits="Productlist_1" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="ShowNewsViewNum.aspx.cs" Inherits="showNewsViewnum" %>
