@@ -36,7 +36,7 @@ namespace DrabeTra
                 "@name", className, "@keys", keyWords, "@content", content, "@p", parentID, "@path", parentPath, "@depth", depth,
                 "@root", rootID, "@o", orderID, "@prev", prevID, "@c", channel, "@type", pageType).ExecuteNonQuery();
             int newID = Scalar(Command(db, "select max(YX_ID) from YX_Article_CMSClass"));
-            if (rootID == 0)
+            if (parentID == 0)
                 Command(db, "update YX_Article_CMSClass set YX_RootID=@id where YX_ID=@id", "@id", newID).ExecuteNonQuery();
             if (prevID != 0)
                 Command(db, "update YX_Article_CMSClass set YX_NextID=@id where YX_ID=@prev", "@id", newID, "@prev", prevID).ExecuteNonQuery();

@@ -426,7 +426,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         {
             //按ID排审核 
             if (t1 == "0")
-                sqll = "update YX_CmsArticle set YX_NewsSH=1 where YX_ID in (" + str_cl + ")";
+                sqll = "update YX_CmsArticle set YX_SH=1 where YX_ID in (" + str_cl + ")";
             else if (t1 == "1")//排除
             {
                 //如果是删除的并且其对应的html已经存在则删除对应的html
@@ -440,7 +440,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
             }
             else if (t1 == "10")//审批打回
             {
-                sqll = "update YX_CmsArticle set YX_NewsSH=0 where YX_ID in (" + str_cl + ")";
+                sqll = "update YX_CmsArticle set YX_SH=0 where YX_ID in (" + str_cl + ")";
 
             }
             else if (t1 == "6")//推荐

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="DelColl.aspx.cs" Inherits="VipUser_DelColl" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="VipReg.aspx.cs" Inherits="VipUser_VipReg" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="Yx_ModiPass.aspx.cs" Inherits="VipUser_Yx_ModiPass" %>

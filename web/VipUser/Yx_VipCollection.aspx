@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="Yx_VipCollection.aspx.cs" Inherits="VipUser_Yx_VipCollection" %>
