@@ -1,4 +1,4 @@
-<%@ Page Language="C#" CodeFile="Satr.aspx.cs" Inherits="Satr" %>
+<%@ Page Language="C#" CodeFile="Satr.aspx.cs" Inherits="Satr" EnableEventValidation="false" %>
 <html>
 <head><title>商品评星</title></head>
 <body>
