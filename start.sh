@@ -40,7 +40,7 @@ CONF
 
 trap 'trap - EXIT; kill 0' EXIT INT TERM
 mono build/SqlServer.exe "$db" web/App_Data 1433 &
-sleep 1
+for i in $(seq 100); do (echo > /dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 0.2; done
 MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$root/web" /socket=tcp:127.0.0.1:9000 &
 nginx -e "$run/error.log" -c "$run/nginx.conf" &
 wait -n

@@ -35,7 +35,7 @@ public partial class VipUser_Left_vip : System.Web.UI.UserControl
                 {
                     tNum += Convert.ToInt32(tempCartTable.Rows[pno][1]);
                 }
-                MyCar.Text = "<a href=\"Basket.aspx?mode=view\" title=\"查看我的购物车\">共有 " + tNum + "件商品</a>";
+                MyCar.Text = "<a href=\"../Basket.aspx?mode=view\" title=\"查看我的购物车\">共有 " + tNum + "件商品</a>";
             }
         }
     }
