@@ -67,7 +67,6 @@ public class TdsServer
                     else if (type == 0x10) reply = LoginAck();
                     else if (type == 0x01) reply = Batch(msg);
                     else if (type == 0x03) reply = Rpc(msg);
-                    else if (type == 0x06) { var w = new Tokens(); w.Done(0x20, 0, false); reply = w.ToArray(); }
                     else reply = Error("unsupported TDS message type " + type, false);
                     WriteMessage(s, reply);
                 }
@@ -407,7 +406,7 @@ public class TdsServer
             int type = Byte();
             switch (type)
             {
-                case 0xE7: case 0xA7: case 0xEF: case 0xAF:
+                case 0xE7: case 0xA7:
                 {
                     int max = UShort();
                     pos += 5;
@@ -428,7 +427,7 @@ public class TdsServer
                         if (n == 0xFFFF) return DBNull.Value;
                         data = new byte[n]; Buffer.BlockCopy(b, pos, data, 0, n); pos += n;
                     }
-                    return type == 0xE7 || type == 0xEF ? Encoding.Unicode.GetString(data) : gbk.GetString(data);
+                    return type == 0xE7 ? Encoding.Unicode.GetString(data) : gbk.GetString(data);
                 }
                 case 0x26: case 0x68:
                 {
@@ -453,11 +452,7 @@ public class TdsServer
                     Byte();
                     int n = Byte();
                     if (n == 0) return DBNull.Value;
-                    DateTime d;
-                    if (n == 8)
-                        d = new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, pos)).AddMilliseconds(BitConverter.ToInt32(b, pos + 4) / 0.3);
-                    else
-                        d = new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(b, pos)).AddMinutes(BitConverter.ToUInt16(b, pos + 2));
+                    DateTime d = new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, pos)).AddMilliseconds(BitConverter.ToInt32(b, pos + 4) / 0.3);
                     pos += n;
                     return d.ToString("yyyy-MM-dd HH:mm:ss");
                 }

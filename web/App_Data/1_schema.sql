@@ -12,7 +12,7 @@ CREATE TABLE YX_UserInfo (YX_UserID int IDENTITY(1,1) PRIMARY KEY, YX_User nvarc
   YX_UserSex int DEFAULT 1, YX_UserBrithday nvarchar(50), YX_UserMSN nvarchar(100), YX_UserQQ nvarchar(50),
   YX_UserHttp nvarchar(200), YX_ProductPerson nvarchar(50), YX_ProductEmail nvarchar(100), YX_ProductTel nvarchar(50),
   YX_ProductCode nvarchar(20), YX_ProductAddr nvarchar(200), YX_LoginIP nvarchar(50), YX_SHE int DEFAULT 0,
-  YX_UserRank int DEFAULT 1, YX_JF int DEFAULT 0, YX_Contract ntext, YX_RegTime datetime DEFAULT (getdate()));
+  YX_UserRank int DEFAULT 1, YX_JF int DEFAULT 0, YX_Contract ntext);
 CREATE TABLE YX_Article_CMSClass (YX_ID int IDENTITY(1,1) PRIMARY KEY, YX_ClassName nvarchar(100), YX_KeyWords nvarchar(200),
   YX_Content ntext, YX_ParentID int DEFAULT 0, YX_ParentPath nvarchar(200), YX_DePath int DEFAULT 0, YX_RootID int DEFAULT 0,
   YX_OrderID int DEFAULT 0, YX_Child int DEFAULT 0, YX_PrevID int DEFAULT 0, YX_NextID int DEFAULT 0,
@@ -30,7 +30,7 @@ CREATE TABLE YX_Product (YX_ID int IDENTITY(1,1) PRIMARY KEY, YX_ProductName nva
   YX_Bpic nvarchar(200), YX_ProCon ntext, YX_ProXXCon ntext, YX_ProWeight int DEFAULT 0, YX_ProDw nvarchar(20),
   YX_YnNum int DEFAULT 0, YX_KcNum int DEFAULT 0, YX_ProPrice float DEFAULT 0, YX_ProDZ nvarchar(200) DEFAULT '10,10,10',
   YX_StarNum int DEFAULT 3, YX_JF float DEFAULT 0, YX_YnDs int DEFAULT 0, YX_TPrice int DEFAULT 0, YX_Tj int DEFAULT 0,
-  YX_Sm int DEFAULT 0, YX_Display int DEFAULT 1, YX_ViewNum int DEFAULT 0, YX_AddTime datetime DEFAULT (getdate()),
+  YX_Sm int DEFAULT 0, YX_Display int DEFAULT 1, YX_ViewNum int DEFAULT 0,
   zdname1 nvarchar(100), zdname2 nvarchar(100), zdname3 nvarchar(100), zdname4 nvarchar(100), zdname5 nvarchar(100),
   zdname6 nvarchar(100), zdname7 nvarchar(100), zdname8 nvarchar(100), zdname9 nvarchar(100), zdname10 nvarchar(100),
   zdvalue1 nvarchar(200), zdvalue2 nvarchar(200), zdvalue3 nvarchar(200), zdvalue4 nvarchar(200), zdvalue5 nvarchar(200),
@@ -43,7 +43,7 @@ CREATE TABLE YX_Collection (YX_ID int IDENTITY(1,1) PRIMARY KEY, YX_CollUser var
 CREATE TABLE Yx_PingLun (Yx_ID int IDENTITY(1,1) PRIMARY KEY, Yx_UserName varchar(50), Yx_Email varchar(50),
   Yx_Number varchar(10), Yx_Content varchar(500), YX_MID varchar(10), Yx_ProName varchar(50), Yx_Reply nvarchar(500),
   Yx_Time datetime DEFAULT (getdate()));
-CREATE TABLE Yx_Messages (Yx_ID int IDENTITY(1,1) PRIMARY KEY, Yx_SendID int, Yx_Title nvarchar(200), Yx_Content ntext,
+CREATE TABLE Yx_Messages (Yx_ID int IDENTITY(1,1) PRIMARY KEY, Yx_SendID int, Yx_Title nvarchar(200),
   Yx_IsRead int DEFAULT 0, Yx_Hf int DEFAULT 0, Yx_Time datetime DEFAULT (getdate()));
 CREATE TABLE YX_OrderForm (YX_ID int IDENTITY(1,1) PRIMARY KEY, YX_OrderFormID nvarchar(50), YX_OrderUser nvarchar(50),
   YX_OrderDate datetime DEFAULT (getdate()), YX_RGoodsUser nvarchar(50), YX_RGoodsEmail nvarchar(100),
@@ -56,7 +56,7 @@ CREATE TABLE YX_CMSModel (YX_ID int IDENTITY(1,1) PRIMARY KEY, YX_CMSModelName n
   YX_Content ntext);
 CREATE TABLE YX_UserLabel (YX_ID int IDENTITY(1,1) PRIMARY KEY, YX_LabelName nvarchar(50), YX_LabelContent ntext);
 GO
-CREATE VIEW YX_NewsClass AS SELECT YX_ID, YX_ClassName, YX_ParentID, YX_ChannelClass FROM YX_Article_CMSClass;
+CREATE VIEW YX_NewsClass AS SELECT YX_ID, YX_ClassName FROM YX_Article_CMSClass;
 GO
 INSERT INTO YX_WebInfo (YX_WebName, YX_WebUrl, YX_Email, YX_Email_Server, YX_Email_User, YX_Email_Pwd, YX_Send,
   YX_ArticleNum, YX_TemplateID, YX_SkinName)
