@@ -38,7 +38,7 @@ http {
 }
 CONF
 
-trap 'trap - EXIT; kill 0' EXIT INT TERM
+trap 'trap - EXIT INT TERM; kill 0' EXIT INT TERM
 mono build/SqlServer.exe "$db" web/App_Data 1433 &
 for i in $(seq 100); do (echo > /dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 0.2; done
 MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$root/web" /socket=tcp:127.0.0.1:9000 &

@@ -39,14 +39,18 @@ public class MemberTests
         site.Sql("update YX_UserParameter set YX_UserVer = 1");
         var b = new Browser();
         Assert.Contains("action=\"/VipUser/VipReg.aspx?Action=Add\"", b.Get("/VipUser/VipReg.aspx"));
-        b.Post("/VipUser/VipReg.aspx?Action=Add", Registration("newbie"));
+        var form = Registration("newbie");
+        form["vippassword"] = " open sesame ";
+        b.Post("/VipUser/VipReg.aspx?Action=Add", form);
         Assert.Equal("/success.aspx?vipstr=newbie", b.LastUrl);
-        Assert.Equal(Md5("pw"), site.Sql("select YX_UserPassWd from YX_UserInfo where YX_User='newbie'"));
+        Assert.Equal(Md5("opensesame"), site.Sql("select YX_UserPassWd from YX_UserInfo where YX_User='newbie'"));
+        b.Post("/Yx_VipLogin.aspx", Form("username", "newbie", "password", "open sesame"));
+        Assert.Equal("/VipUser/Managevip_index.aspx", b.LastUrl);
         Assert.Equal(1, site.Id("select YX_SHE from YX_UserInfo where YX_User='newbie'"));
-        Assert.StartsWith("<script>alert('提示：对不起！你所注册用户名已经被使用", b.Post("/VipUser/VipReg.aspx?Action=Add", Registration("newbie")));
-        Assert.Equal(1, site.Id("select count(*) from YX_UserInfo where YX_User='newbie'"));
+        Assert.StartsWith("<script>alert('提示：对不起！你所注册用户名已经被使用", b.Post("/VipUser/VipReg.aspx?Action=Add", Registration("NEWBIE")));
+        Assert.Equal(1, site.Id("select count(*) from YX_UserInfo where YX_User like 'newbie'"));
         site.Sql("update YX_UserParameter set YX_UserReg = 0, YX_UserVer = 0");
-        try { Assert.Contains("<h1>网上商城</h1>", b.Get("/VipUser/VipReg.aspx")); }
+        try { Assert.Matches("<h1>网上商城</h1>\\s*<ul>\\s*<li><a href=\"/Productlist_1.aspx\">", b.Get("/VipUser/VipReg.aspx")); }
         finally { site.Sql("update YX_UserParameter set YX_UserReg = 1"); }
     }
 

@@ -31,7 +31,7 @@ public class ProductAdminTests
         var b = new Browser();
         var page = b.Get(Edit + id);
         foreach (var s in new[] { "普通会员：", "value=\"9.5\" name=\"CH_X1\"", "value=\"8.5\" name=\"CH_X3\"", "value=\"Size\"", "<option value=\"" + brand + "\">EditBrand</option>",
-            "onchange=load(this.options[this.selectedIndex].value)", "RetPinpai.aspx?state=", "<form method=\"post\" action=\"YX_Edit_Pro.aspx?YX_MID=" + id + "\" id=\"form1\">",
+            "onchange=load(this.options[this.selectedIndex].value)", "RetPinpai.aspx?state=", "<form name=\"form1\" method=\"post\" action=\"YX_Edit_Pro.aspx?YX_MID=" + id + "\" id=\"form1\">",
             "name=\"CH15\" checked=\"checked\"", "src=\"YX_UpFile2.aspx\"" })
             Assert.Contains(s, page);
         Assert.StartsWith("<script>alert('操作成功！')", b.PostBack(Edit + id, page, Fields(leaf, brand)));
@@ -39,7 +39,9 @@ public class ProductAdminTests
             site.Sql("select YX_ProductName||'|'||YX_BMa||'|'||YX_KeysWords||'|'||YX_Class||'|'||YX_PinPai||'|'||YX_Spic||'|'||YX_Bpic||'|'||YX_ProCon||'|'||YX_ProXXCon||'|'||YX_ProWeight||'|'||YX_ProDw||'|'||YX_YnNum||'|'||YX_StarNum||'|'||YX_KcNum||'|'||YX_ProPrice||'|'||YX_JF||'|'||YX_ProDZ||'|'||YX_YnDs||'|'||YX_TPrice||'|'||YX_Tj||'|'||YX_Sm||'|'||YX_Display||'|'||zdname1||'|'||zdvalue1 from YX_Product where YX_ID=@0", id));
         var notNumber = Fields(leaf, brand);
         notNumber["CH_X2"] = "x";
+        notNumber["CH2"] = "NotSaved";
         Assert.StartsWith("<script>alert('不是数字，返回请认真填写')", b.PostBack(Edit + id, page, notNumber));
+        Assert.Equal("Saved|10,9,8", site.Sql("select YX_ProductName||'|'||YX_ProDZ from YX_Product where YX_ID=@0", id));
         Assert.StartsWith("<script>alert('请重新选择分类！')", b.PostBack(Edit + id, page, Fields(0, brand)));
     }
 
@@ -49,6 +51,7 @@ public class ProductAdminTests
         var b = new Browser();
         const string url = "/Admin/YX_Product/YX_UpFile2.aspx";
         var page = b.Get(url);
+        Assert.Contains("<form name=\"form1\"", page);
         var reply = b.PostBack(url, page, Form("Button1", "上传"), ("FileUpload1", "p.jpg", Encoding.ASCII.GetBytes("jpeg")));
         var name = Regex.Match(reply, "parent.document.form1.imgUrl2.value='YX_UpFile/Big/(\\d+\\.jpg)'").Groups[1].Value;
         string saved = Path.Combine(Site.Root, "web", "YX_UpFile", "Big", name);

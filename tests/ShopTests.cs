@@ -38,12 +38,16 @@ public class ShopTests
         int parent = site.Id("insert into YX_ProductClass (YX_ClassName, YX_ParentPath, YX_Child) values ('Parent', '0', 1)");
         int child = site.Id("insert into YX_ProductClass (YX_ClassName, YX_ParentID, YX_ParentPath, YX_DePath) values ('Child', @0, @1, 1)", parent, "0," + parent);
         int inParent = Product("ListInParent", parent), inChild = Product("ListInChild", child), other = Product("ListOther", 9999);
+        int hidden = Product("ListHidden", parent);
+        site.Sql("update YX_Product set YX_Display = 0 where YX_ID = @0", hidden);
         var page = new Browser().Get("/Productlist_1.aspx?ClassID=" + parent);
         Assert.Contains("<a href=\"ShowProduct.aspx?YX_MID=" + inParent + "\">ListInParent</a>", page);
         Assert.Contains("<a href=\"ShowProduct.aspx?YX_MID=" + inChild + "\">ListInChild</a>", page);
         Assert.Contains("Basket.aspx?YX_ID=" + inChild, page);
         Assert.DoesNotContain("ListOther", page);
         Assert.Contains("ListOther", new Browser().Get("/Productlist_1.aspx"));
+        foreach (var list in new[] { page, new Browser().Get("/Productlist_1.aspx"), new Browser().Get("/Productlist_1.aspx?SearchText=ListHidden&SearchKind=1") })
+            Assert.DoesNotContain("YX_MID=" + hidden + "\"", list);
         Assert.DoesNotContain("{$", page);
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using System.Text.RegularExpressions;
 using System.Web.Security;
 using ChangeHope;
 
@@ -15,7 +16,9 @@ public partial class Yx_VipLogin : System.Web.UI.Page
         YX_sql db = new YX_sql();
         SqlCommand cmd = new SqlCommand("select * from YX_UserInfo where YX_User=@YX_User and YX_UserPassWd=@YX_UserPassWd", db.con);
         cmd.Parameters.AddWithValue("@YX_User", Request.Form["username"]);
-        cmd.Parameters.AddWithValue("@YX_UserPassWd", FormsAuthentication.HashPasswordForStoringInConfigFile(ChangeHope_fc.newstr(Request.Form["password"]), "md5"));
+        // 与注册时保存的形式相同：去掉首尾空白、空格、引号和尖括号（VipReg.ClearInputString）后再处理
+        string password = Regex.Replace((Request.Form["password"] ?? "").Trim(), "[ \"'<>]", "");
+        cmd.Parameters.AddWithValue("@YX_UserPassWd", FormsAuthentication.HashPasswordForStoringInConfigFile(ChangeHope_fc.newstr(password), "md5"));
         db.Open();
         SqlDataReader dr = cmd.ExecuteReader();
         bool found = dr.Read();

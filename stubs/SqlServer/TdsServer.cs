@@ -352,8 +352,8 @@ public class TdsServer
 
     // ---- T-SQL to SQLite ----
 
-    // Rewrites outside string literals and -- comments: TOP n, + beside a string literal, int IDENTITY primary keys
-    // and getdate().
+    // Rewrites outside string literals and -- comments: TOP n, + beside a string literal, int IDENTITY primary keys,
+    // getdate(), and in CREATE TABLE text columns that compare without regard to case, as SQL Server's do by default.
     public static string ToSqlite(string sql)
     {
         List<string> parts = new List<string>();
@@ -373,6 +373,7 @@ public class TdsServer
             parts.Add(sql.Substring(start, Math.Min(i, sql.Length) - start));
         }
         string limit = "";
+        bool create = Regex.IsMatch(sql, @"\bCREATE\s+TABLE\b", RegexOptions.IgnoreCase);
         for (int p = 0; p < parts.Count; p++)
         {
             if (parts[p].StartsWith("'")) continue;
@@ -380,6 +381,7 @@ public class TdsServer
             Match top = Regex.Match(s, @"\bTOP\s+(\d+)\s", RegexOptions.IgnoreCase);
             if (top.Success) { limit = " LIMIT " + top.Groups[1].Value; s = s.Remove(top.Index, top.Length); }
             s = Regex.Replace(s, @"\bint\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)\s+(NOT\s+NULL\s+)?PRIMARY\s+KEY", "INTEGER PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);
+            if (create) s = Regex.Replace(s, @"\b(n?varchar\s*\(\s*\w+\s*\)|n?text\b)", "$1 COLLATE NOCASE", RegexOptions.IgnoreCase);
             s = Regex.Replace(s, @"\bgetdate\s*\(\s*\)", "datetime('now','localtime')", RegexOptions.IgnoreCase);
             if (p > 0) s = Regex.Replace(s, @"^\s*\+", "||");
             if (p < parts.Count - 1) s = Regex.Replace(s, @"\+\s*$", "||");

@@ -99,12 +99,12 @@ namespace ChangeHope
         }
 
         /// <summary>
-        /// 搜索（SearchText/SearchKind：1名称 2关键字 3编号 其他内容）或栏目 _ClassID 及其子栏目的商品
+        /// 搜索（SearchText/SearchKind：1名称 2关键字 3编号 其他内容）或栏目 _ClassID 及其子栏目中显示的商品
         /// </summary>
         private string ProductList()
         {
             YX_sql db = new YX_sql();
-            SqlCommand cmd = new SqlCommand("select * from YX_Product order by YX_ID desc", db.con);
+            SqlCommand cmd = new SqlCommand("select * from YX_Product where YX_Display=1 order by YX_ID desc", db.con);
             HttpRequest req = HttpContext.Current.Request;
             if (req["SearchText"] != null)
             {
@@ -112,12 +112,12 @@ namespace ChangeHope
                 if (req["SearchKind"] == "1") field = "YX_ProductName";
                 else if (req["SearchKind"] == "2") field = "YX_KeysWords";
                 else if (req["SearchKind"] == "3") field = "YX_BMa";
-                cmd.CommandText = "select * from YX_Product where " + field + " like '%'+@text+'%' order by YX_ID desc";
+                cmd.CommandText = "select * from YX_Product where YX_Display=1 and " + field + " like '%'+@text+'%' order by YX_ID desc";
                 cmd.Parameters.AddWithValue("@text", req["SearchText"]);
             }
             else if (_ClassID != 0)
             {
-                cmd.CommandText = "select * from YX_Product where YX_Class in (select YX_ID from YX_ProductClass where YX_ID=@id or ','+YX_ParentPath+',' like '%,'+@id+',%') order by YX_ID desc";
+                cmd.CommandText = "select * from YX_Product where YX_Display=1 and YX_Class in (select YX_ID from YX_ProductClass where YX_ID=@id or ','+YX_ParentPath+',' like '%,'+@id+',%') order by YX_ID desc";
                 cmd.Parameters.AddWithValue("@id", _ClassID.ToString());
             }
             DataSet ds = new DataSet();

@@ -199,6 +199,7 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
                 if (!DrabeTra_fc.RteNum(textValue))
                 {
                     DrabeTra_fc.Show_Msg("不是数字，返回请认真填写");
+                    Response.End();
                 }
 
                 Dz = Dz + textValue + ",";
