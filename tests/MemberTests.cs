@@ -23,10 +23,10 @@ public class MemberTests
         return f;
     }
 
-    (Browser b, int id, string name) LoggedIn(int rank = 1)
+    (Browser b, int id, string name) LoggedIn(int rank = 1, int userId = 0)
     {
         string name = "m" + Guid.NewGuid().ToString("N")[..8];
-        int id = site.Id("insert into YX_UserInfo (YX_User, YX_UserPassWd, YX_UserRank, YX_UserSex) values (@0, @1, @2, 1)", name, Md5("pw"), rank);
+        int id = site.Id("insert into YX_UserInfo (YX_UserID, YX_User, YX_UserPassWd, YX_UserRank, YX_UserSex) values (@3, @0, @1, @2, 1)", name, Md5("pw"), rank, userId == 0 ? null : userId);
         var b = new Browser();
         b.Post("/Yx_VipLogin.aspx", Form("username", name, "password", "pw"));
         Assert.Equal("/VipUser/Managevip_index.aspx", b.LastUrl);
@@ -49,6 +49,9 @@ public class MemberTests
         Assert.Equal(1, site.Id("select YX_SHE from YX_UserInfo where YX_User='newbie'"));
         Assert.StartsWith("<script>alert('提示：对不起！你所注册用户名已经被使用", b.Post("/VipUser/VipReg.aspx?Action=Add", Registration("NEWBIE")));
         Assert.Equal(1, site.Id("select count(*) from YX_UserInfo where YX_User like 'newbie'"));
+        site.Sql("create trigger refuse_member before insert on YX_UserInfo when new.YX_User = 'refused' begin select raise(abort, 'refused'); end");
+        Assert.Contains("用户注册时出错！", b.Post("/VipUser/VipReg.aspx?Action=Add", Registration("refused")));
+        Assert.Equal("/VipUser/VipReg.aspx?Action=Add", b.LastUrl);
         site.Sql("update YX_UserParameter set YX_UserReg = 0, YX_UserVer = 0");
         try { Assert.Matches("<h1>网上商城</h1>\\s*<ul>\\s*<li><a href=\"/Productlist_1.aspx\">", b.Get("/VipUser/VipReg.aspx")); }
         finally { site.Sql("update YX_UserParameter set YX_UserReg = 1"); }
@@ -141,16 +144,25 @@ public class MemberTests
         Assert.Equal("abvipaddr", site.Sql("select YX_UserAddr from YX_UserInfo where YX_UserID=@0", id));
         Assert.Equal("abviprealname", site.Sql("select YX_UserTname from YX_UserInfo where YX_UserID=@0", id));
         Assert.Equal(1, site.Id("select YX_UserSex from YX_UserInfo where YX_UserID=@0", id));
+        b.Get("/VipUser/Yx_VipInfo.aspx?Action=Update&" + string.Join("&", f.Keys.Select(k => k + "=byget")));
+        Assert.Equal("abvipaddr", site.Sql("select YX_UserAddr from YX_UserInfo where YX_UserID=@0", id));
+        site.Sql("create trigger refuse_address before update on YX_UserInfo when new.YX_UserAddr = 'refused' begin select raise(abort, 'refused'); end");
+        f["vipaddr"] = "refused";
+        var refused = b.Post("/VipUser/Yx_VipInfo.aspx?Action=Update", f);
+        Assert.Contains("修改用户信息时出错！", refused);
+        Assert.DoesNotContain("操作成功", refused);
     }
 
     [Fact]
     public void ConsigneeIsShownAndSaved()
     {
-        var (b, id, _) = LoggedIn();
-        var reply = b.Post("/VipUser/Yx_ProVipInfo.aspx?Action=Update", Form("vippname", "Bob", "vippemail", "bob@x", "vippaddr", "Road 1", "vipppost", "100", "vipptel", "123"));
+        var (b, id, _) = LoggedIn(userId: 40000);
+        var reply = b.Post("/VipUser/Yx_ProVipInfo.aspx?Action=Update", Form("vippname", "Bob & \"Co\"", "vippemail", "bob@x", "vippaddr", "Road 1", "vipppost", "100", "vipptel", "123"));
         Assert.StartsWith("<script>alert('操作成功')", reply);
         Assert.Equal("Road 1", site.Sql("select YX_ProductAddr from YX_UserInfo where YX_UserID=@0", id));
-        Assert.Contains("<input name=\"vippname\" value=\"Bob\" />", b.Get("/VipUser/Yx_ProVipInfo.aspx"));
+        Assert.Contains("<input name=\"vippname\" value=\"Bob &amp; &quot;Co&quot;\" />", b.Get("/VipUser/Yx_ProVipInfo.aspx"));
+        b.Get("/VipUser/Yx_ProVipInfo.aspx?Action=Update&vippaddr=Road+2");
+        Assert.Equal("Road 1", site.Sql("select YX_ProductAddr from YX_UserInfo where YX_UserID=@0", id));
     }
 
     [Fact]
@@ -193,6 +205,9 @@ public class MemberTests
         b.Get("/VipUser/DelColl.aspx?id=" + coll, referer: "/VipUser/Yx_VipCollection.aspx");
         Assert.Equal("/VipUser/Yx_VipCollection.aspx", b.LastUrl);
         Assert.Equal(0, site.Id("select count(*) from YX_Collection where YX_ID=@0", coll));
+        int others = site.Id("insert into YX_Collection (YX_CollUser, YX_CollName, YX_CollID) values ('someone', 'Theirs', @0)", product);
+        b.Get("/VipUser/DelColl.aspx?id=" + others, referer: "/VipUser/Yx_VipCollection.aspx");
+        Assert.Equal(1, site.Id("select count(*) from YX_Collection where YX_ID=@0", others));
     }
 
     [Fact]
@@ -208,5 +223,6 @@ public class MemberTests
         var order = b.Get("/VipUser/Yx_OderSearch.aspx?type=1&id=O-old");
         foreach (var s in new[] { ">O-old<", ">Carl<", ">99.50<", ">Boxed<", ">B01<" }) Assert.Contains(s, order);
         Assert.StartsWith("<script>alert('无此订单号", b.Get("/VipUser/Yx_OderSearch.aspx?type=1&id=nope"));
+        Assert.Equal("", b.Get("/VipUser/Yx_OderSearch.aspx"));
     }
 }

@@ -18,7 +18,7 @@ public partial class VipUser_DelColl : System.Web.UI.Page
             Response.Redirect("~/Default.aspx");
         }
 
-        if (Request.QueryString["id"].ToString() != null)
+        if (Request.QueryString["id"] != null)
         {
             DelColl(Request.QueryString["id"].ToString());
         }
@@ -36,9 +36,10 @@ public partial class VipUser_DelColl : System.Web.UI.Page
         {
             Response.Write("数据库连接失败!<br>" + e.Message);
         }
-        string Esql = "delete from YX_Collection where YX_ID=@YX_ID";
+        string Esql = "delete from YX_Collection where YX_ID=@YX_ID and YX_CollUser=@YX_CollUser";
         SqlCommand Ecmd = new SqlCommand(Esql, Exsql.con);
         Ecmd.Parameters.AddWithValue("@YX_ID", id);
+        Ecmd.Parameters.AddWithValue("@YX_CollUser", Session["username"].ToString());
         try
         {
             Ecmd.ExecuteNonQuery();
@@ -46,11 +47,13 @@ public partial class VipUser_DelColl : System.Web.UI.Page
         catch (Exception e)
         {
             Response.Write("删除收藏时出错！<br>" + e.Message);
+            Exsql.Close();
+            return;
         }
 
         Exsql.Close();
 
 
-        Response.Redirect(Request.ServerVariables["HTTP_REFERER"]);
+        Response.Redirect(Request.ServerVariables["HTTP_REFERER"] ?? "Yx_VipCollection.aspx");
     }
 }

@@ -20,18 +20,25 @@ public partial class VipUser_VipReg : System.Web.UI.Page
         YX_sql sql = new YX_sql();
         sql.Open();
         SqlDataReader dr = sql.Re_dr(strsql);
-        if (dr.Read())
+        try
         {
-            if (Convert.ToInt16(dr["YX_UserReg"]) == 0)
+            if (dr.Read())
             {
-                Server.Transfer("~/Default.aspx");
+                if (Convert.ToInt16(dr["YX_UserReg"]) == 0)
+                {
+                    Server.Transfer("~/Default.aspx");
+                }
             }
+            if(Request["Action"]=="Add")
+            Reg();
         }
-        if(Request["Action"]=="Add")
-        Reg();
-        dr.Close();
-        dr.Dispose();
-        Exsql.Close();
+        finally
+        {
+            dr.Close();
+            dr.Dispose();
+            Exsql.Close();
+            sql.Close();
+        }
 
             string reHtml = "";
             StringBuilder strhtml = new StringBuilder();
@@ -71,6 +78,7 @@ public partial class VipUser_VipReg : System.Web.UI.Page
         catch (Exception ex)
         {
             Response.Write("数据库连接失败！<br>"+ex.Message);
+            Response.End();
         }
         SqlDataAdapter da = new SqlDataAdapter("select * from YX_UserInfo where YX_User=@YX_User", Exsql.con);
         da.SelectCommand.Parameters.AddWithValue("@YX_User", userName);
@@ -143,6 +151,7 @@ public partial class VipUser_VipReg : System.Web.UI.Page
         catch (Exception ex)
         {
             Response.Write("用户注册时出错！<br>"+ex.Message);
+            Response.End();
         }
         Exsql.Close();
     }
@@ -173,6 +182,8 @@ public partial class VipUser_VipReg : System.Web.UI.Page
         catch (Exception ex)
         {
             Response.Write("发送email时数据库查询出错！<br>"+ex.Message);
+            Exsql.Close();
+            return;
         }
         if (dr.Read() && Convert.ToInt32(dr["YX_Send"].ToString()) == 1)
         {

@@ -72,7 +72,7 @@ public partial class VipUser_Yx_Messages : System.Web.UI.Page
         {
             Response.Write("数据库连接失败！<br>"+ex.Message);
         }
-        short sendId = Convert.ToInt16(Session["userid"]);
+        int sendId = Convert.ToInt32(Session["userid"]);
         string strsql = "SELECT * FROM Yx_Messages WHERE Yx_SendID=@Yx_SendID ORDER BY Yx_Time DESC";
         try
         {
@@ -88,6 +88,8 @@ public partial class VipUser_Yx_Messages : System.Web.UI.Page
         catch (Exception ex)
         {
             Response.Write("在线信息绑定时出错！<br>"+ex.Message);
+            Exsql.Close();
+            Response.End();
         }
         ht.Append(reHtml);
         ht.Append("</table>");
@@ -141,7 +143,7 @@ public partial class VipUser_Yx_Messages : System.Web.UI.Page
             {
                 Response.Write("数据库连接失败！"+ex.Message);
             }
-            short sendId = Convert.ToInt16(Session["userid"]);
+            int sendId = Convert.ToInt32(Session["userid"]);
             string strdel = "DELETE  FROM Yx_Messages WHERE Yx_ID=@Yx_ID AND Yx_SendID=@Yx_SendID";
             SqlCommand objdel = new SqlCommand(strdel, Exsql.con);
             objdel.Parameters.AddWithValue("@Yx_ID", Request.QueryString["YX_MID"].ToString());
@@ -153,6 +155,8 @@ public partial class VipUser_Yx_Messages : System.Web.UI.Page
             catch (Exception ex)
             {
                 Response.Write("删除在线信息是出错！"+ex.Message);
+                Exsql.Close();
+                Response.End();
             }
             Exsql.Close();
             Response.Redirect("~/VipUser/Yx_Messages.aspx");

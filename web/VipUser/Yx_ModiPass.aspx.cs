@@ -75,6 +75,8 @@ public partial class VipUser_Yx_ModiPass : System.Web.UI.Page
         catch (Exception ex)
         {
             Response.Write("查询用户信息时出错！<br>"+ex.Message);
+            Exsql.Close();
+            Response.End();
         }
         if (dr.Read())
         {
@@ -116,9 +118,15 @@ public partial class VipUser_Yx_ModiPass : System.Web.UI.Page
          cmd.Parameters.Add(new SqlParameter("@YX_UserPassWd", SqlDbType.VarChar));
          cmd.Parameters[0].Value = passWord;
          cmd.Parameters.AddWithValue("@YX_UserID", Session["userid"].ToString());
-         cmd.ExecuteNonQuery();
-         Exsql.Close();
-        Exsql.Dispose();
+         try
+         {
+             cmd.ExecuteNonQuery();
+         }
+         finally
+         {
+             Exsql.Close();
+             Exsql.Dispose();
+         }
         DrabeTra_fc.Show_Msg("操作成功","Yx_ModiPass.aspx");
     }
     /// <summary>

@@ -40,7 +40,7 @@ public partial class VipUser_Yx_OderSearch : System.Web.UI.Page
 
         if (this.Page.IsPostBack == false)
         {
-            if (Request.QueryString["type"].ToString() == "1" && Request.QueryString["id"] != null)
+            if (Request.QueryString["type"] == "1" && Request.QueryString["id"] != null)
             {
 
                 string strResult = "";	//取得模版	
@@ -88,6 +88,7 @@ public partial class VipUser_Yx_OderSearch : System.Web.UI.Page
         catch (Exception e)
         {
             Response.Write("打开数据库是出错！" + e.Message);
+            Response.End();
         }
 
         SqlDataReader OrderFormSearch_dr = null;

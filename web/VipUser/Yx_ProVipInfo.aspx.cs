@@ -29,7 +29,7 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
 
         if (this.Page.IsPostBack == false)
         {
-            if (Request["Action"] == "Update")
+            if (Request["Action"] == "Update" && Request.HttpMethod == "POST")
             {
                 Update();
             }
@@ -45,11 +45,11 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
             strResult = YX.GetStaticTag(strResult);		//取得静态标签内容
             strResult = YX.GetStaticTag(strResult);
             sbHtml.Append(strResult);
-            sbHtml.Replace("{$Hope_ProUserName$}", t1);
-            sbHtml.Replace("{$Hope_ProUserEmail$}", t3);
-            sbHtml.Replace("{$Hope_ProUserAddr$}", t2);
-            sbHtml.Replace("{$Hope_ProUserPost$}", t4);
-            sbHtml.Replace("{$Hope_ProUserTel$}", t5);
+            sbHtml.Replace("{$Hope_ProUserName$}", HttpUtility.HtmlEncode(t1));
+            sbHtml.Replace("{$Hope_ProUserEmail$}", HttpUtility.HtmlEncode(t3));
+            sbHtml.Replace("{$Hope_ProUserAddr$}", HttpUtility.HtmlEncode(t2));
+            sbHtml.Replace("{$Hope_ProUserPost$}", HttpUtility.HtmlEncode(t4));
+            sbHtml.Replace("{$Hope_ProUserTel$}", HttpUtility.HtmlEncode(t5));
             sbHtml.Replace("{$Hope_Skin$}", YX.SitSkinName());
             Response.Write(sbHtml.ToString());
         }
@@ -58,7 +58,7 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
     protected void Update()
     {
 
-        int Pid = Convert.ToInt16(Session["userid"]);
+        int Pid = Convert.ToInt32(Session["userid"]);
 
         try
         {
@@ -111,6 +111,8 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
         catch (Exception e)
         {
             Response.Write("查询用户信息时出错！<br>" + e.Message);
+            Exsql.Close();
+            Response.End();
         }
 
         if (Edr.Read())
@@ -123,6 +125,7 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
         }
         else
         {
+            Edr.Close();
             Response.Redirect("~/Default.aspx");
         }
         Edr.Close();

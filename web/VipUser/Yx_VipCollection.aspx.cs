@@ -87,10 +87,11 @@ public partial class VipUser_Yx_VipCollection : System.Web.UI.Page
                 reHtml += "</td>";
                 reHtml += "<td align='center'>" + dr["YX_ProPrice"].ToString() + "</td>";
 
-                reHtml += " <td align='center style='width:20%'>"+Convert.ToDateTime(dr["YX_CollTime"]).ToString("yyyy-MM-dd")+"</td>";
+                reHtml += " <td align='center' style='width:20%'>"+Convert.ToDateTime(dr["YX_CollTime"]).ToString("yyyy-MM-dd")+"</td>";
                 
                 reHtml += " <td align='center'> <a href='DelColl.aspx?id=" + dr["Yx_ID"].ToString() + "'>删除</a></td> </tr>";
             }
+            dr.Close();
         }
         catch (Exception ex)
         {

@@ -44,7 +44,7 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
 
         if (this.Page.IsPostBack == false)
         {
-            if (Request["Action"] == "Update")
+            if (Request["Action"] == "Update" && Request.HttpMethod == "POST")
             {
                 Update();
             }
@@ -109,6 +109,8 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
         catch (Exception e)
         {
             Response.Write("读取用户信息时出错！<br>" + e.Message);
+            Exsql.Close();
+            Response.End();
         }
 
         if (Edr.Read())
@@ -139,6 +141,7 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
         }
         else
         {
+            Edr.Close();
             Response.Redirect("~/Default.aspx");
         }
         Edr.Close();
@@ -195,6 +198,8 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
         catch (Exception e)
         {
             Response.Write("修改用户信息时出错！<br>" + e.Message);
+            Exsql.Close();
+            return;
         }
         Exsql.Close();
 
