@@ -24,11 +24,15 @@ public partial class Admin_YX_user_YX_UserCollection : System.Web.UI.Page
           if(FS == "Del")
           {
              Exc_sql.Open();
-             
-               Sql = "delete from YX_Collection where YX_ID=" + Convert.ToInt16(MID);
+             try
+             {
+               Sql = "delete from YX_Collection where YX_ID=" + Convert.ToInt32(MID);
                Exc_sql.YX_ExecSql(Sql);
-             
-             Exc_sql.Close();
+             }
+             finally
+             {
+               Exc_sql.Close();
+             }
              Response.Redirect("YX_UserCollection.aspx");
           }
           else
@@ -172,24 +176,32 @@ public partial class Admin_YX_user_YX_UserCollection : System.Web.UI.Page
     protected void Button2_Click(object sender, EventArgs e)//完成批量操作的函数
     {
         Exc_sql.Open();
-        string YX_CH = Request.Form["YX_CH"];
-        string ids = "";
-        if (YX_CH != null)
+        try
         {
-            foreach (string part in YX_CH.Split(','))
+            string YX_CH = Request.Form["YX_CH"];
+            string ids = "";
+            if (YX_CH != null)
             {
-                int id;
-                if (int.TryParse(part.Trim(), out id))
+                foreach (string part in YX_CH.Split(','))
                 {
-                    ids += (ids == "" ? "" : ",") + id.ToString();
+                    int id;
+                    if (int.TryParse(part.Trim(), out id))
+                    {
+                        ids += (ids == "" ? "" : ",") + id.ToString();
+                    }
                 }
             }
+            string sql = "";
+            if (ids != "")
+            {
+                sql = "delete from YX_Collection where YX_ID in (" + ids + ")";
+                Exc_sql.YX_ExecSql(sql);
+            }
         }
-        string sql = "";
-        sql = "delete from YX_Collection where YX_ID in (" + ids + ")";
-        Exc_sql.YX_ExecSql(sql);
-
-        Exc_sql.Close();
+        finally
+        {
+            Exc_sql.Close();
+        }
         Response.Redirect("YX_UserCollection.aspx");
     }
 }

@@ -21,20 +21,26 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
             OderShowBind(Request.QueryString["YX_MID"]);
             //会员等级
             Exsql.Open();
-            string sql = "select * from YX_UserRank";
-            SqlCommand dbcmd = new SqlCommand(sql, Exsql.con);
-            SqlDataAdapter adpt = new SqlDataAdapter();
-            adpt.SelectCommand = dbcmd;
-            DataSet ds = new DataSet();
-            adpt.Fill(ds, "ListTab");
-            DropDownList1.DataSource = ds;
-            DropDownList1.DataTextField = "YX_Rankname";
-            DropDownList1.DataValueField = "YX_ID";
+            try
+            {
+                string sql = "select * from YX_UserRank";
+                SqlCommand dbcmd = new SqlCommand(sql, Exsql.con);
+                SqlDataAdapter adpt = new SqlDataAdapter();
+                adpt.SelectCommand = dbcmd;
+                DataSet ds = new DataSet();
+                adpt.Fill(ds, "ListTab");
+                DropDownList1.DataSource = ds;
+                DropDownList1.DataTextField = "YX_Rankname";
+                DropDownList1.DataValueField = "YX_ID";
 
-            DropDownList1.SelectedIndex = Convert.ToInt16(Request.QueryString["YX_Rank"]) - 1;
+                DropDownList1.SelectedIndex = Convert.ToInt16(Request.QueryString["YX_Rank"]) - 1;
 
-            DropDownList1.DataBind();
-            Exsql.Close();
+                DropDownList1.DataBind();
+            }
+            finally
+            {
+                Exsql.Close();
+            }
         }
     }
 
@@ -61,6 +67,8 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         catch (Exception ex)
         {
             Response.Write("读取用户信息时出错！<br>" + ex.Message);
+            Exsql.Close();
+            Response.End();
         }
 
         if (dbrd0.Read())
@@ -206,6 +214,8 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         catch (Exception ex)
         {
             Response.Write("修改用户信息时出错！<br>" + ex.Message);
+            Exsql.Close();
+            return;
         }
         Exsql.Close();
         Label2.Text = "<b><font color=red>修改信息成功!</font></b>";
