@@ -132,6 +132,11 @@ public class AdminTests
         Assert.StartsWith("<script>alert('操作成功！')", reply);
         Assert.Equal("After|new body|0|1|0", site.Sql("select YX_NewsTitle || '|' || YX_Content || '|' || YX_Stat3 || '|' || YX_Stat2 || '|' || YX_SH from YX_CmsArticle where YX_ID=@0", id));
         Assert.StartsWith("<script>alert('参数错误！')", b.Get("/Admin/channel/YX_EditNews.aspx?YX_MID=x&ChannelID=" + ch));
+        url = "/Admin/channel/YX_EditNews.aspx?YX_MID=" + site.Id("insert into YX_CmsArticle (YX_ID, YX_NewsTitle, YX_NewsClass, YX_ChannelID) values (40000, 'Big', @0, @1)", cls, ch) + "&ChannelID=" + ch;
+        page = b.Get(url);
+        Assert.Contains("value=\"Big\"", page);
+        b.PostBack(url, page, Form("CH2", "Bigger", "classroot", cls.ToString(), "WebHtmlEditor1", "", "imgUrl", "", "Button1", "保存"));
+        Assert.Equal("Bigger", site.Sql("select YX_NewsTitle from YX_CmsArticle where YX_ID=40000"));
     }
 
     [Fact]
@@ -154,10 +159,10 @@ public class AdminTests
     [InlineData("10", "YX_SH", 1, 0)]
     [InlineData("2", "YX_Stat2", 0, 1)]
     [InlineData("3", "YX_Stat2", 1, 0)]
-    [InlineData("4", "YX_Stat1", 0, 1)]
-    [InlineData("5", "YX_Stat1", 1, 0)]
-    [InlineData("6", "YX_Stat3", 0, 1)]
-    [InlineData("7", "YX_Stat3", 1, 0)]
+    [InlineData("4", "YX_Stat3", 0, 1)]
+    [InlineData("5", "YX_Stat3", 1, 0)]
+    [InlineData("6", "YX_Stat1", 0, 1)]
+    [InlineData("7", "YX_Stat1", 1, 0)]
     public void BulkActionsSetTheTickedRowsFlag(string action, string column, int before, int after)
     {
         int ch = ++channel;

@@ -130,6 +130,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
         SqlDataAdapter dc = new SqlDataAdapter(strsel, db.con);
         DataSet dd = new DataSet();
         dc.Fill(dd, "NewClass");
+        db.Close();
         DataTable dt = dd.Tables["NewClass"];
         DataRow dr = dt.Rows[0];
         string S_Class = "";
@@ -186,6 +187,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
         if (YX_Child != 0)
         {
             Response.Write("<script>alert(\"不能删除该栏目,要删除改栏目请删除该栏目下的自栏目！\");history.back();</script>");
+            db.Close();
             Response.End();
         }
         else
@@ -254,6 +256,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
 
 
             // The redirect drops YX_SF=Del from the URL, so a refresh does not repeat the delete.
+            db.Close();
             Response.Redirect("YX_AddArticleClass.aspx?YX_SF=Manage&ChannelID=" + Request["ChannelId"]);
         }
 

@@ -19,9 +19,8 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         DrabeTra_fc.Check_num(YX_ID);
 
         DrabeTra_cmsArticle ccc = new DrabeTra_cmsArticle();
-        // Convert.ToInt16 throws OverflowException for ids above 32767, and the article is loaded
-        // again on every request, postbacks included.
-        ccc.retNews(Convert.ToInt16(YX_ID));
+        // The article is loaded again on every request, postbacks included.
+        ccc.retNews(Convert.ToInt32(YX_ID));
         // Controls are filled only on the first load, so on postback the user's edits are not
         // overwritten by the stored values.
         if (!IsPostBack)
@@ -162,7 +161,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         ccc.YXAddtime = DateTime.Now;
 
 
-        ccc.updatenews(Convert.ToInt16(YX_ID));
+        ccc.updatenews(Convert.ToInt32(YX_ID));
 
         DrabeTra_fc.Show_Msg("操作成功！", "YX_News.aspx?YX_FS=Admin&ChannelID=" + Request["ChannelID"]);
     }

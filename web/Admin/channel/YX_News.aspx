@@ -17,9 +17,9 @@
     <tr><td>分类</td><td><uc1:NewsClass ID="news" runat="server" /></td></tr>
     <tr><td>内容</td><td><yx:HtmlEditor ID="WebHtmlEditor1" runat="server" /></td></tr>
     <tr><td>属性</td><td>
-      <asp:CheckBox ID="CH14" runat="server" Text="固顶" />
+      <asp:CheckBox ID="CH14" runat="server" Text="推荐" />
       <asp:CheckBox ID="CH16" runat="server" Text="热点" />
-      <asp:CheckBox ID="CH15" runat="server" Text="推荐" />
+      <asp:CheckBox ID="CH15" runat="server" Text="固顶" />
       <asp:CheckBox ID="CheckBox1" runat="server" Text="审核通过" /></td></tr>
     <tr><td>图片</td><td><input type="text" id="imgUrl" runat="server" /> <asp:CheckBox ID="Checkbox2" runat="server" Text="显示图片" /></td></tr>
   </table>
@@ -34,7 +34,7 @@
       <asp:BoundColumn DataField="YX_ID" HeaderText="编号" />
       <asp:BoundColumn DataField="YX_NewsTitle" HeaderText="标题" />
       <asp:TemplateColumn HeaderText="分类"><ItemTemplate><%# Ret_name(Convert.ToInt32(Eval("YX_NewsClass"))) %></ItemTemplate></asp:TemplateColumn>
-      <asp:TemplateColumn HeaderText="属性"><ItemTemplate><%# Ret_stat(Convert.ToInt32(Eval("YX_SH")), "审") %><%# Ret_stat(Convert.ToInt32(Eval("YX_Stat1")), "顶") %><%# Ret_stat(Convert.ToInt32(Eval("YX_Stat2")), "热") %><%# Ret_stat(Convert.ToInt32(Eval("YX_Stat3")), "荐") %></ItemTemplate></asp:TemplateColumn>
+      <asp:TemplateColumn HeaderText="属性"><ItemTemplate><%# Ret_stat(Convert.ToInt32(Eval("YX_SH")), "审") %><%# Ret_stat(Convert.ToInt32(Eval("YX_Stat1")), "荐") %><%# Ret_stat(Convert.ToInt32(Eval("YX_Stat2")), "热") %><%# Ret_stat(Convert.ToInt32(Eval("YX_Stat3")), "顶") %></ItemTemplate></asp:TemplateColumn>
       <asp:TemplateColumn HeaderText="操作"><ItemTemplate><a href="YX_EditNews.aspx?YX_MID=<%# Eval("YX_ID") %>&amp;ChannelID=<%# Eval("YX_ChannelID") %>">修改</a> <a href="YX_News.aspx?YX_FS=Del&amp;YX_MID=<%# Eval("YX_ID") %>&amp;ChannelID=<%# Eval("YX_ChannelID") %>">删除</a></ItemTemplate></asp:TemplateColumn>
     </Columns>
   </asp:DataGrid>

@@ -41,7 +41,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                 ac.DelHtmlFile(ac.GetHtmlFileName(Request.QueryString["YX_MID"]));
                 //删除数据库中的内容
                 this.Exc_sql.Open();
-                string sql = "delete from YX_CmsArticle where YX_ID=" + Convert.ToInt16(Request.QueryString["YX_MID"]);
+                string sql = "delete from YX_CmsArticle where YX_ID=" + Convert.ToInt32(Request.QueryString["YX_MID"]);
                 this.Exc_sql.YX_ExecSql(sql);
                 this.Exc_sql.Close();
                 // Goes back to the Admin list for the same channel.
@@ -52,6 +52,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                 CheckBox1.Checked = true; //默认为审批通过
                 Panel2.Visible = false;
                 Panel1.Visible = true;
+                Exc_sql.Close();
             }
         }
     }
@@ -416,7 +417,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
     protected void Button2_Click(object sender, EventArgs e)
     {
         CHP.Pages.ArticleCMS ac = new CHP.Pages.ArticleCMS();
-        // This local hides the field. Only the reader below goes through this.Exc_sql.
+        // This local hides the field.
         YX_sql Exc_sql = new YX_sql();
         Exc_sql.Open();
         string t1 = DropDownList1.SelectedValue;
@@ -444,13 +445,13 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
 
             }
             else if (t1 == "6")//推荐
-                sqll = "update YX_CmsArticle set YX_Stat3=1 where YX_ID in (" + str_cl + ")";
-            else if (t1 == "7")//不推荐
-                sqll = "update YX_CmsArticle set YX_Stat3=0 where YX_ID in (" + str_cl + ")";
-            else if (t1 == "4") //固顶
                 sqll = "update YX_CmsArticle set YX_Stat1=1 where YX_ID in (" + str_cl + ")";
-            else if (t1 == "5")//不固定
+            else if (t1 == "7")//不推荐
                 sqll = "update YX_CmsArticle set YX_Stat1=0 where YX_ID in (" + str_cl + ")";
+            else if (t1 == "4") //固顶
+                sqll = "update YX_CmsArticle set YX_Stat3=1 where YX_ID in (" + str_cl + ")";
+            else if (t1 == "5")//不固定
+                sqll = "update YX_CmsArticle set YX_Stat3=0 where YX_ID in (" + str_cl + ")";
             else if (t1 == "2")//热点
                 sqll = "update YX_CmsArticle set YX_Stat2=1 where YX_ID in (" + str_cl + ")";
             else if (t1 == "3")//不热点
@@ -464,7 +465,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
             sqll = "select * from YX_CmsArticle where YX_ChannelID=" + Convert.ToInt32(Request["ChannelID"]);
             // Each row's static page is removed before the channel's rows are deleted, because
             // after the delete the ids are gone.
-            SqlDataReader dr = this.Exc_sql.Re_dr(sqll);
+            SqlDataReader dr = Exc_sql.Re_dr(sqll);
             while (dr.Read())
             {
                 ac.DelHtmlFile(ac.GetHtmlFileName(dr["YX_ID"].ToString()));
@@ -477,9 +478,15 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
             sqll = "update YX_CmsArticle set YX_SH=1 where YX_ChannelID=" + Convert.ToInt32(Request["ChannelID"]);
         }
         Exc_sql.Open();
-        Exc_sql.YX_ExecSql(sqll);
+        try
+        {
+            Exc_sql.YX_ExecSql(sqll);
+        }
+        finally
+        {
+            Exc_sql.Close();
+        }
         Response.Redirect("YX_News.aspx?YX_FS=Admin&ChannelID=" + Request["ChannelID"]);
-        Exc_sql.Close();
     }
 
     /// <summary>
