@@ -145,6 +145,9 @@ public class ShopTests
         page = b.Get("/Basket.aspx?flag=Clear");
         Assert.Equal("", Cart(page).Trim());
         Assert.Contains("总计: 0.00 元", page);
+        var fresh = new Browser();
+        fresh.Get("/Basket.aspx?flag=Clear");
+        Assert.Contains("CartA", Cart(fresh.Get("/Basket.aspx?YX_ID=" + a)));
     }
 
     [Fact]

@@ -72,9 +72,9 @@ public partial class Basket : System.Web.UI.Page
                     dtCart2 = (DataTable)Session["myCartTable"];
                     // Clearing keeps the table's columns, so later adds still find them.
                     dtCart2.Rows.Clear();
+                    Session["myCartTable"] = dtCart2;
                 }
                 proSole = "总计: 0.00 元";
-                Session["myCartTable"] = dtCart2;
                 shopCartTable = HtmlBind(dtCart2);
             }
             StringBuilder str_build=new StringBuilder();
@@ -209,40 +209,45 @@ public partial class Basket : System.Web.UI.Page
             {
                
                 Exsql.Open();
-                // Convert.ToInt16 limits product ids to 32767.
-                string sql2 = "select *  from YX_Product where YX_ID=" + Convert.ToInt16(id) + "";
-                SqlDataAdapter da = new SqlDataAdapter(sql2, Exsql.con);
-                DataSet ds = new DataSet();
-                da.Fill(ds, "AddP");
-                DataRow dr = dt.NewRow();
-                dr[0] = Convert.ToInt16(id);
-                if (Session["username"] != null)
+                try
                 {
-                      // YX_ProDZ lists one discount per member rank, and rank 1 takes the first
-                      // entry. With "9.5,9,8.5", rank 2 gets 9, which is 90%.
-                      string[] DZnum = this.GetTagID(ds.Tables["AddP"].Rows[0]["YX_ProDZ"].ToString());
-                      // Throws when the rank is 0 or beyond the list, or when YX_ProDZ is empty,
-                      // since GetTagID then returns null.
-                      dz = Convert.ToDouble(DZnum[Convert.ToInt32(Session["userrank"]) - 1]);
-                    
+                    string sql2 = "select *  from YX_Product where YX_ID=" + Convert.ToInt32(id) + "";
+                    SqlDataAdapter da = new SqlDataAdapter(sql2, Exsql.con);
+                    DataSet ds = new DataSet();
+                    da.Fill(ds, "AddP");
+                    DataRow dr = dt.NewRow();
+                    dr[0] = Convert.ToInt32(id);
+                    if (Session["username"] != null)
+                    {
+                          // YX_ProDZ lists one discount per member rank, and rank 1 takes the first
+                          // entry. With "9.5,9,8.5", rank 2 gets 9, which is 90%.
+                          string[] DZnum = this.GetTagID(ds.Tables["AddP"].Rows[0]["YX_ProDZ"].ToString());
+                          // Throws when the rank is 0 or beyond the list, or when YX_ProDZ is empty,
+                          // since GetTagID then returns null.
+                          dz = Convert.ToDouble(DZnum[Convert.ToInt32(Session["userrank"]) - 1]);
+                        
+                    }
+                    dr["ZK"] = dz.ToString();
+                    dr["YX_ProName"] = ds.Tables["Addp"].Rows[0]["YX_ProductName"].ToString();
+                    // Prices are rounded to one decimal. 12.34 becomes 12.3; with dz 9, 12.3 × 9 × 0.1
+                    // = 11.07 becomes 11.1.
+                    double Price0 = this.C1Round(double.Parse(ds.Tables["AddP"].Rows[0]["YX_ProPrice"].ToString()), 1);
+                    double Price1 = this.C1Round(Price0 * dz * 0.1, 1);
+                    dr["YX_Price"] = Price0;
+                    dr["YX_ShopPrice"] = Price1;
+                    // A new line's total is the list price for guests and the discounted price for
+                    // members.
+                    if (Session["username"] != null)
+                    {
+                        Price0 = Price1;
+                    }
+                    dr["TotalPrice"] = Price0;
+                    dt.Rows.Add(dr);
                 }
-                dr["ZK"] = dz.ToString();
-                dr["YX_ProName"] = ds.Tables["Addp"].Rows[0]["YX_ProductName"].ToString();
-                // Prices are rounded to one decimal. 12.34 becomes 12.3; with dz 9, 12.3 × 9 × 0.1
-                // = 11.07 becomes 11.1.
-                double Price0 = this.C1Round(double.Parse(ds.Tables["AddP"].Rows[0]["YX_ProPrice"].ToString()), 1);
-                double Price1 = this.C1Round(Price0 * dz * 0.1, 1);
-                dr["YX_Price"] = Price0;
-                dr["YX_ShopPrice"] = Price1;
-                // A new line's total is the list price for guests and the discounted price for
-                // members.
-                if (Session["username"] != null)
+                finally
                 {
-                    Price0 = Price1;
+                    Exsql.Close();
                 }
-                dr["TotalPrice"] = Price0;
-                dt.Rows.Add(dr);
-                Exsql.Close();
             }
             Session["myCartTable"] = dt;
         }

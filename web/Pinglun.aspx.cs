@@ -198,6 +198,7 @@ public partial class Pinglun : System.Web.UI.Page
         {
             Response.Write("添加商品评论是出错！" + E.Message);
         }
+        Exsql.Close();
     }
     //表单验证
     private string ClearInputString(string inputstring, int maxlength)

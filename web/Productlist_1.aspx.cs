@@ -18,15 +18,15 @@ public partial class Productlist_1 : System.Web.UI.Page
         StringBuilder str_build = new StringBuilder();
         ChangeHope_CMS CMS_str = new ChangeHope_CMS();
         ArticleCMS art = new ArticleCMS();
-        // A missing or empty ClassID means class 0. Convert.ToInt16 throws for non-numeric values
-        // or values above 32767.
+        // A missing or empty ClassID means class 0; any other value that is not a number is refused.
         if (Request["ClassID"] == null || Request["ClassID"] == "")
         {
             CMS_str._ClassID = 0;
         }
         else
         {
-            CMS_str._ClassID = Convert.ToInt16(Request["ClassID"]);//赋值栏目ID
+            ChangeHope_fc.Check_num(Request["ClassID"]);
+            CMS_str._ClassID = Convert.ToInt32(Request["ClassID"]);//赋值栏目ID
         }
         string searchDisplay = ""; 
         string searchKind=""; 
@@ -89,7 +89,7 @@ public partial class Productlist_1 : System.Web.UI.Page
         Dr.Close();
          if (cl_child != 0)
         {
-            SqlDataReader Dr2 = Exsql.Re_dr("select YX_ID from YX_ProductClass where YX_ParentPath like '" + str_ParentPath + "%'");
+            SqlDataReader Dr2 = Exsql.Re_dr("select YX_ID from YX_ProductClass where YX_ID=" + YX_ID + " or YX_ParentPath='" + str_ParentPath + "' or YX_ParentPath like '" + str_ParentPath + ",%'");
             while (Dr2.Read())
             {
                 html = html + Dr2["YX_ID"].ToString() + ",";
@@ -106,6 +106,7 @@ public partial class Productlist_1 : System.Web.UI.Page
         else
         {
             html = YX_ID.ToString();
+            Exsql.Close();
         }
         return html;
     }

@@ -50,6 +50,7 @@ public partial class Satr : System.Web.UI.Page
         catch (Exception E)
         {
             Response.Write("数据库连接时出错!" + E.Message);
+            return;
         }
         string sql;
         int productId;

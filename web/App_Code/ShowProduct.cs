@@ -72,8 +72,8 @@ public class ShowProduct : System.Web.UI.Page
                       com.Parameters["@YX_CollUser"].Value = Session["username"].ToString();
                       com.Parameters.Add(new SqlParameter("@YX_CollName", SqlDbType.VarChar, 50));
                       com.Parameters["@YX_CollName"].Value = Proname;
-                      com.Parameters.Add(new SqlParameter("@YX_CollID", SqlDbType.SmallInt));
-                      com.Parameters["@YX_CollID"].Value = Convert.ToInt16(id);
+                      com.Parameters.Add(new SqlParameter("@YX_CollID", SqlDbType.Int));
+                      com.Parameters["@YX_CollID"].Value = Convert.ToInt32(id);
                       com.Parameters.Add(new SqlParameter("@YX_CollTime", SqlDbType.DateTime));
                       com.Parameters["@YX_CollTime"].Value = DateTime.Now;
                       com.ExecuteNonQuery();
@@ -92,7 +92,7 @@ public class ShowProduct : System.Web.UI.Page
               HttpCookie obj = Response.Cookies["showpro"];
               obj.Value = obj.Value + "," + id;
               Cooki.Expires = DateTime.Now.Add(TimeSpan.FromMinutes(10));
-              int i = Convert.ToInt16(id);
+              int i = Convert.ToInt32(id);
               ChangHope_Product Prod = new ChangHope_Product();
               Prod.SelectPro(i);
               try
@@ -120,7 +120,7 @@ public class ShowProduct : System.Web.UI.Page
                   classname = dr[0].ToString();
               dr.Close();
               dr.Dispose();
-              string sql3 = "update YX_Product set YX_ViewNum=YX_ViewNum+1 where YX_ID=" + Convert.ToInt16(id);
+              string sql3 = "update YX_Product set YX_ViewNum=YX_ViewNum+1 where YX_ID=" + Convert.ToInt32(id);
               exsql.YX_ExecSql(sql3);
               string templatestr = "";
               StringBuilder temp = new StringBuilder();

@@ -39,7 +39,7 @@ CREATE TABLE YX_Product_ziduan (YX_ID int IDENTITY(1,1) PRIMARY KEY, zdname varc
   zd2 varchar(200), zd3 varchar(200), zd4 varchar(200), zd5 varchar(200), zd6 varchar(200), zd7 varchar(200),
   zd8 varchar(200), zd9 varchar(200), zd10 varchar(200));
 CREATE TABLE YX_Collection (YX_ID int IDENTITY(1,1) PRIMARY KEY, YX_CollUser varchar(50), YX_CollName varchar(50),
-  YX_CollID smallint, YX_CollTime datetime);
+  YX_CollID int, YX_CollTime datetime);
 CREATE TABLE Yx_PingLun (Yx_ID int IDENTITY(1,1) PRIMARY KEY, Yx_UserName varchar(50), Yx_Email varchar(50),
   Yx_Number varchar(10), Yx_Content varchar(500), YX_MID varchar(10), Yx_ProName varchar(50), Yx_Reply nvarchar(500),
   Yx_Time datetime DEFAULT (getdate()));
