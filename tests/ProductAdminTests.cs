@@ -43,6 +43,8 @@ public class ProductAdminTests
         Assert.StartsWith("<script>alert('不是数字，返回请认真填写')", b.PostBack(Edit + id, page, notNumber));
         Assert.Equal("Saved|10,9,8", site.Sql("select YX_ProductName||'|'||YX_ProDZ from YX_Product where YX_ID=@0", id));
         Assert.StartsWith("<script>alert('请重新选择分类！')", b.PostBack(Edit + id, page, Fields(0, brand)));
+        int fewPrices = site.Id("insert into YX_Product (YX_ProductName, YX_Class, YX_PinPai, YX_ProDZ) values ('Few', @0, @1, '9')", leaf, brand.ToString());
+        Assert.Contains("value=\"9\" name=\"CH_X1\"", b.Get(Edit + fewPrices));
     }
 
     [Fact]

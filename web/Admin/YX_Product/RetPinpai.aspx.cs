@@ -17,21 +17,28 @@ public partial class Admin_YX_Product_RetPinpai : System.Web.UI.Page
     {
        
         Exsql.Open();
-        if (Request["state"] != null)
+        try
         {
-            string res = Request["state"].ToString();
-            SqlDataAdapter sda=new SqlDataAdapter("select * from YX_PinPai where ','+yx_classid+',' like '%,'+@state+',%'",Exsql.con);
-            sda.SelectCommand.Parameters.AddWithValue("@state", res);
-            DataSet ds = new DataSet("PinPai");
-            sda.Fill(ds);
-            XmlTextWriter xt = new XmlTextWriter(Response.OutputStream,Response.ContentEncoding );
-            xt.Formatting = Formatting.Indented;
-            xt.Indentation = 4;
-            xt.IndentChar = ' ';
-            ds.WriteXml(xt);
-            xt.Flush();
-            Response.End();
-            xt.Close();
+            if (Request["state"] != null)
+            {
+                string res = Request["state"].ToString();
+                SqlDataAdapter sda=new SqlDataAdapter("select * from YX_PinPai where ','+yx_classid+',' like '%,'+@state+',%'",Exsql.con);
+                sda.SelectCommand.Parameters.AddWithValue("@state", res);
+                DataSet ds = new DataSet("PinPai");
+                sda.Fill(ds);
+                XmlTextWriter xt = new XmlTextWriter(Response.OutputStream,Response.ContentEncoding );
+                xt.Formatting = Formatting.Indented;
+                xt.Indentation = 4;
+                xt.IndentChar = ' ';
+                ds.WriteXml(xt);
+                xt.Flush();
+                Response.End();
+                xt.Close();
+            }
+        }
+        finally
+        {
+            Exsql.Close();
         }
     }
 }

@@ -20,7 +20,8 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
             string YX_MID = Request.QueryString["YX_MID"];
 
             SolsaLio_Product ChpPro = new SolsaLio_Product();
-            int tmpID = System.Convert.ToInt16(YX_MID);
+            DrabeTra_fc.Check_num(YX_MID);
+            int tmpID = System.Convert.ToInt32(YX_MID);
             ChpPro.Open();
             ChpPro.SelectPro(tmpID);
             string str = ChpPro.YXProDZ;
@@ -46,9 +47,12 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
                 JALRINOR.Text = " ";
                 CH_XX.ID = "CH_X" + sdr["YX_ID"].ToString();
                 CH_XX.Width = 50;
-                CH_XX.Text = dz[k].ToString();
+                if (k < I)
+                {
+                    CH_XX.Text = dz[k].ToString();
+                }
                 lab.ID = "lab" + sdr["YX_ID"].ToString();
-                if (i > 5)
+                if (j > 5)
                 {
                     Panel3.Controls.Add(YX2);
                 }
@@ -179,10 +183,11 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
             Insert_Pro.YXYnDs = 0;
         }
         //取分类大类ID
-        int stro = Convert.ToInt16(Request.Form["classroot"]);
+        int stro = Convert.ToInt32(Request.Form["classroot"]);
         if (stro == 0)
         {
             Response.Write("<script>alert('请重新选择分类！');history.back()</script>");
+            Insert_Pro.Close();
             Response.End();
         }
         if (Check_Class(stro))
@@ -209,7 +214,7 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
 
             Insert_Pro.Open();
             Insert_Pro.YXProductName = CH2.Text;
-            Insert_Pro.YXClass = Convert.ToInt16(Request.Form["classroot"]);
+            Insert_Pro.YXClass = Convert.ToInt32(Request.Form["classroot"]);
             Insert_Pro.YBMa = CH1.Text;
             Insert_Pro.YXKeysWords = CH3.Text;
 
@@ -290,11 +295,12 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
             Insert_Pro.YXJF = Convert.ToDouble(JF.Text.ToString());
 
             Insert_Pro.YXPinPai = Request["DropDownList2"];
-            Insert_Pro.Edit_Pro(Convert.ToInt16(Request.QueryString["YX_MID"]));
+            Insert_Pro.Edit_Pro(Convert.ToInt32(Request.QueryString["YX_MID"]));
             Insert_Pro.Close();
             Response.Write("<script>alert('操作成功！');location.href='AddProduct.aspx?YX_FS=Admin';</script>");
             Response.End();
         }
+        Insert_Pro.Close();
 
 
 
@@ -338,13 +344,13 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
         }
         else
         {
-            tmp = System.Convert.ToInt16(Request["YX_ID"]);
+            tmp = System.Convert.ToInt32(Request["YX_ID"]);
         }
         selectString = "<select id=classroot name=classroot runat=server onchange=load(this.options[this.selectedIndex].value)>";
         while (myReader.Read())
         {
             string tabx = null;
-            if (tmp == Convert.ToInt16(myReader["YX_ID"]))
+            if (tmp == Convert.ToInt32(myReader["YX_ID"]))
             {
                 selectString = selectString + "<option value=" + myReader["YX_ID"] + " selected=selected>";
             }
@@ -352,7 +358,7 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
             {
                 selectString = selectString + "<option value=" + myReader["YX_ID"] + ">";
             }
-            if (Convert.ToInt16(myReader["YX_ParentID"]) == 0)
+            if (Convert.ToInt32(myReader["YX_ParentID"]) == 0)
             {
                 selectString = selectString + "&nbsp;" + myReader["YX_ClassName"].ToString();
             }

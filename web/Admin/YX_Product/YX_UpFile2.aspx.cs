@@ -41,7 +41,7 @@ public partial class Admin_YX_Product_YX_UpFile2 : System.Web.UI.Page
     public string sjname()
     {
         string name = null;
-        name = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString() + DateTime.Now.TimeOfDay.Hours.ToString() + DateTime.Now.TimeOfDay.Minutes.ToString() + DateTime.Now.TimeOfDay.Milliseconds.ToString();
+        name = DateTime.Now.ToString("yyyyMMddHHmmssfff");
         return name;
     }
 }
