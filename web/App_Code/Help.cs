@@ -1,4 +1,3 @@
-//Help
 using System;
 using System.Web;
 using System.Web.Security;

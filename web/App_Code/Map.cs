@@ -1,4 +1,3 @@
-//Map
 using System;
 using System.Web;
 using System.Web.Security;

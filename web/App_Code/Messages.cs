@@ -1,4 +1,3 @@
-//Messages
 using System;
 using System.Web;
 using System.Web.Security;

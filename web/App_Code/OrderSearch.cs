@@ -1,4 +1,3 @@
-//OrderSearch
 using System;
 using System.Web;
 using System.Web.Security;

@@ -1,4 +1,3 @@
-//ShowProduct
 using System;
 using System.Data;
 using System.Data.SqlClient;

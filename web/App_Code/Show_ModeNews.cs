@@ -1,4 +1,3 @@
-//Show_ModeNews
 using System;
 using System.Data.SqlClient;
 using System.Web;
