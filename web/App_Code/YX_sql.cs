@@ -50,11 +50,6 @@ namespace ChangeHope
                 Close();
         }
 
-        public void Executesql(string sql)
-        {
-            YX_ExecSql(sql);
-        }
-
         public int YX_Execint(string sql)
         {
             bool opened = con.State == ConnectionState.Closed;

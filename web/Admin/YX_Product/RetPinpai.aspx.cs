@@ -21,9 +21,9 @@ public partial class Admin_YX_Product_RetPinpai : System.Web.UI.Page
         {
             if (Request["state"] != null)
             {
-                string res = Request["state"].ToString();
+                string state = Request["state"];
                 SqlDataAdapter sda=new SqlDataAdapter("select * from YX_PinPai where ','+yx_classid+',' like '%,'+@state+',%'",Exsql.con);
-                sda.SelectCommand.Parameters.AddWithValue("@state", res);
+                sda.SelectCommand.Parameters.AddWithValue("@state", state);
                 DataSet ds = new DataSet("PinPai");
                 sda.Fill(ds);
                 XmlTextWriter xt = new XmlTextWriter(Response.OutputStream,Response.ContentEncoding );

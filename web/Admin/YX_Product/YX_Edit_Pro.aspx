@@ -29,7 +29,7 @@ function load(classId) {
   <tr><td>商品名称</td><td><asp:TextBox ID="CH2" runat="server" /></td></tr>
   <tr><td>商品编码</td><td><asp:TextBox ID="CH1" runat="server" /></td></tr>
   <tr><td>关键字</td><td><asp:TextBox ID="CH3" runat="server" /></td></tr>
-  <tr><td>分类</td><td><%= ss() %></td></tr>
+  <tr><td>分类</td><td><%= ClassSelect() %></td></tr>
   <tr><td>品牌</td><td><asp:DropDownList ID="DropDownList2" runat="server" /></td></tr>
   <tr><td>小图片</td><td><input type="text" id="imgUrl" runat="server" /></td></tr>
   <tr><td>大图片</td><td><input type="text" id="imgUrl2" runat="server" />

@@ -21,12 +21,9 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
 
             SolsaLio_Product ChpPro = new SolsaLio_Product();
             DrabeTra_fc.Check_num(YX_MID);
-            int tmpID = System.Convert.ToInt32(YX_MID);
             ChpPro.Open();
-            ChpPro.SelectPro(tmpID);
-            string str = ChpPro.YXProDZ;
-            string inputStr = str;
-            string[] dz = inputStr.Split(new Char[] { ',' });
+            ChpPro.SelectPro(System.Convert.ToInt32(YX_MID));
+            string[] dz = ChpPro.YXProDZ.Split(new Char[] { ',' });
             int I = dz.Length;
             int j = 1;
             Exc_sql.Open();
@@ -40,25 +37,25 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
 
                 TextBox CH_XX = new TextBox();
                 Label lab = new Label();
-                Label JALRINOR = new Label();
-                Label YX2 = new Label();
-                YX2.Text = "<br>";
+                Label space = new Label();
+                Label lineBreak = new Label();
+                lineBreak.Text = "<br>";
                 lab.Text = sdr["YX_Rankname"].ToString() + "：";
-                JALRINOR.Text = " ";
+                space.Text = " ";
                 CH_XX.ID = "CH_X" + sdr["YX_ID"].ToString();
                 CH_XX.Width = 50;
                 if (k < I)
                 {
-                    CH_XX.Text = dz[k].ToString();
+                    CH_XX.Text = dz[k];
                 }
                 lab.ID = "lab" + sdr["YX_ID"].ToString();
                 if (j > 5)
                 {
-                    Panel3.Controls.Add(YX2);
+                    Panel3.Controls.Add(lineBreak);
                 }
                 Panel3.Controls.Add(lab);
                 Panel3.Controls.Add(CH_XX);
-                Panel3.Controls.Add(JALRINOR);
+                Panel3.Controls.Add(space);
                 j = j + 1;
                 k = k + 1;
             }
@@ -183,14 +180,14 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
             Insert_Pro.YXYnDs = 0;
         }
         //取分类大类ID
-        int stro = Convert.ToInt32(Request.Form["classroot"]);
-        if (stro == 0)
+        int classId = Convert.ToInt32(Request.Form["classroot"]);
+        if (classId == 0)
         {
             Response.Write("<script>alert('请重新选择分类！');history.back()</script>");
             Insert_Pro.Close();
             Response.End();
         }
-        if (Check_Class(stro))
+        if (Check_Class(classId))
         {
             Exc_sql.Open();
             System.Data.SqlClient.SqlDataReader sdr;
@@ -290,9 +287,9 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
             Insert_Pro.YXYnNum = Convert.ToInt16(CH10.Text);
             Insert_Pro.YXStarNum = Convert.ToInt16(Request.Form["CH11"]);
             Insert_Pro.YXKcNum = Convert.ToInt16(CH12.Text);
-            Insert_Pro.YXProPrice = Convert.ToDouble(CH13.Text.ToString());
+            Insert_Pro.YXProPrice = Convert.ToDouble(CH13.Text);
             Insert_Pro.YXProDZ = cutstr(Dz);
-            Insert_Pro.YXJF = Convert.ToDouble(JF.Text.ToString());
+            Insert_Pro.YXJF = Convert.ToDouble(JF.Text);
 
             Insert_Pro.YXPinPai = Request["DropDownList2"];
             Insert_Pro.Edit_Pro(Convert.ToInt32(Request.QueryString["YX_MID"]));
@@ -308,10 +305,7 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
     }
     public string cutstr(string str)
     {
-        int i = str.Length - 1;
-        string j = "";
-        j = str.Substring(0, i);
-        return j;
+        return str.Substring(0, str.Length - 1);
     }
     private bool Check_Class(int YX_ID)
     {
@@ -329,7 +323,7 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
             return true;
         }
     }
-    public string ss()
+    public string ClassSelect()
     {
         Exc_sql.Open();
         string strSqlCmd = "select * from YX_productClass order by YX_RootID,YX_OrderID ";
@@ -337,20 +331,20 @@ public partial class Admin_YX_Product_YX_Edit_Pro : System.Web.UI.Page
         SqlDataReader myReader = myCom.ExecuteReader();
 
         string selectString = "";
-        int tmp = 0;
+        int selectedId = 0;
         if (Request["YX_ID"] == null)
         {
-            tmp = 0;
+            selectedId = 0;
         }
         else
         {
-            tmp = System.Convert.ToInt32(Request["YX_ID"]);
+            selectedId = System.Convert.ToInt32(Request["YX_ID"]);
         }
         selectString = "<select id=classroot name=classroot runat=server onchange=load(this.options[this.selectedIndex].value)>";
         while (myReader.Read())
         {
             string tabx = null;
-            if (tmp == Convert.ToInt32(myReader["YX_ID"]))
+            if (selectedId == Convert.ToInt32(myReader["YX_ID"]))
             {
                 selectString = selectString + "<option value=" + myReader["YX_ID"] + " selected=selected>";
             }

@@ -15,33 +15,30 @@ public partial class Admin_YX_Product_YX_UpFile2 : System.Web.UI.Page
     {
         if (FileUpload1.PostedFile != null)
         {
-            string pass = "YX_UpFile"+"/" + "Big" + "/";
-            string MatchEx = FileUpload1.FileName;
-            string oldExc, newExc;
-            int i = MatchEx.IndexOf(".");
-            oldExc = MatchEx.Substring(i + 1).ToLower();
-            if ((oldExc != "gif") && (oldExc != "jpg") && (oldExc != "jpeg") && (oldExc != "bmp"))
+            string path = "YX_UpFile"+"/" + "Big" + "/";
+            string fileName = FileUpload1.FileName;
+            string extension, newName;
+            int i = fileName.IndexOf(".");
+            extension = fileName.Substring(i + 1).ToLower();
+            if ((extension != "gif") && (extension != "jpg") && (extension != "jpeg") && (extension != "bmp"))
             {
                 Response.Write("<script>alert('图片只支持－－－gif|jpg|jpeg|bmp');location.href='YX_Upfile2.aspx';</script>");
                 Response.End();
             }
 
-            newExc = sjname() + "." + oldExc;
+            newName = sjname() + "." + extension;
 
-            String picName = Server.MapPath("~") + "\\YX_UpFile\\Big\\" + newExc;
-            string MatchNa = FileUpload1.FileContent.Length.ToString();
+            String picName = Server.MapPath("~") + "\\YX_UpFile\\Big\\" + newName;
 
 
             FileUpload1.PostedFile.SaveAs(picName);
 
-            Response.Write("<script>parent.document.form1.imgUrl2.value='" + pass + newExc + "';</script>");
+            Response.Write("<script>parent.document.form1.imgUrl2.value='" + path + newName + "';</script>");
 
         }
     }
     public string sjname()
     {
-        string name = null;
-        name = DateTime.Now.ToString("yyyyMMddHHmmssfff");
-        return name;
+        return DateTime.Now.ToString("yyyyMMddHHmmssfff");
     }
 }

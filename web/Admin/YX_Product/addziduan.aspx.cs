@@ -31,7 +31,7 @@ public partial class Admin_YX_Product_addziduan : System.Web.UI.Page
                 }
                 
                 sql = "delete From YX_Product_ziduan where YX_ID=" + Convert.ToInt32(Request["YX_ID"]);
-                ChpSql.Executesql(sql);
+                ChpSql.YX_ExecSql(sql);
                 DrabeTra_fc.Show_Msg("操作成功", "addziduan.aspx?YX_FS=Admin");
                 return;
             }
