@@ -60,7 +60,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
 
         SolsaLio_List chl = new SolsaLio_List();
 
-        int Addmode = Convert.ToInt16(Request.Form["classroot"]);
+        int parentID = Convert.ToInt16(Request.Form["classroot"]);
         string classname = ClassName.Text;
         string keywords = Keys_Words.Text;
 
@@ -82,10 +82,10 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
         }
 
         //检查名称是否含有重复
-        if (check_name(classname.ToString()))
+        if (check_name(classname))
         {
             // The name check has no channel filter, so names must be unique across all channels.
-            chl.Add_ArticleClass(Addmode, classname, keywords, firstContent, Channel, pagetype);
+            chl.Add_ArticleClass(parentID, classname, keywords, firstContent, Channel, pagetype);
             DrabeTra_fc.Show_Msg("操作成功！", "YX_AddArticleClass.aspx?ChannelID=" + Request["ChannelID"]);
         }
         else
@@ -171,8 +171,8 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
         db.Open();
 
         string YX_SQL = "select * from YX_Article_CMSClass where YX_ID=" + YX_ID;
-        SolsaLio_DB ss = new SolsaLio_DB();
-        DataSet ds = ss.Db_ds(YX_SQL, "isdel");
+        SolsaLio_DB cdb = new SolsaLio_DB();
+        DataSet ds = cdb.Db_ds(YX_SQL, "isdel");
 
 
         int YX_Child = Convert.ToInt16(ds.Tables["isdel"].Rows[0]["YX_Child"]);
@@ -287,7 +287,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
 
             if (CountNum == 0)
             {
-                return true; ;
+                return true;
             }
             else
             {

@@ -18,21 +18,21 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         //---增加对错误ID的捕获
         DrabeTra_fc.Check_num(YX_ID);
 
-        DrabeTra_cmsArticle ccc = new DrabeTra_cmsArticle();
+        DrabeTra_cmsArticle article = new DrabeTra_cmsArticle();
         // The article is loaded again on every request, postbacks included.
-        ccc.retNews(Convert.ToInt32(YX_ID));
+        article.retNews(Convert.ToInt32(YX_ID));
         // Controls are filled only on the first load, so on postback the user's edits are not
         // overwritten by the stored values.
         if (!IsPostBack)
         {
-            WebHtmlEditor1.Html = ccc.YXContent1;
+            WebHtmlEditor1.Html = article.YXContent1;
 
 
-            news.SelectID = ccc.YXnewsclass;
-            CH2.Text = ccc.YXnestitle;
+            news.SelectID = article.YXnewsclass;
+            CH2.Text = article.YXnestitle;
 
             // Flags are stored as 1/0; any value other than 1 leaves the box unchecked.
-            if (ccc.YXStat1 == 1)
+            if (article.YXStat1 == 1)
             {
                 CH14.Checked = true;
             }
@@ -41,7 +41,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
                 CH14.Checked = false;
             }
 
-            if (ccc.YXStat2 == 1)
+            if (article.YXStat2 == 1)
             {
                 CH16.Checked = true;
             }
@@ -50,7 +50,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
                 CH16.Checked = false;
             }
 
-            if (ccc.YXStat3 == 1)
+            if (article.YXStat3 == 1)
             {
                 CH15.Checked = true;
             }
@@ -59,7 +59,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
                 CH15.Checked = false;
             }
 
-            if (ccc.YXShowPic == 1)
+            if (article.YXShowPic == 1)
             {
                 Checkbox2.Checked = true;
             }
@@ -68,8 +68,8 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
                 Checkbox2.Checked = false;
             }
 
-            imgUrl.Value = ccc.YXPicUrl;
-            if (ccc.YXNewsSH == 1)
+            imgUrl.Value = article.YXPicUrl;
+            if (article.YXNewsSH == 1)
             {
                 CheckBox1.Checked = true;
             }
@@ -138,30 +138,30 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         }
 
 
-        DrabeTra_cmsArticle ccc = new DrabeTra_cmsArticle();
+        DrabeTra_cmsArticle article = new DrabeTra_cmsArticle();
 
 
-        ccc.YXnestitle = CH2.Text;
-        ccc.YXNewsSH = YX_News;
+        article.YXnestitle = CH2.Text;
+        article.YXNewsSH = YX_News;
 
         // Read from the raw form field, so short.Parse throws if classroot is missing or not
         // numeric.
-        ccc.YXnewsclass = short.Parse(Request.Form["classroot"]);
-        ccc.YXPicUrl = imgUrl.Value;
+        article.YXnewsclass = short.Parse(Request.Form["classroot"]);
+        article.YXPicUrl = imgUrl.Value;
 
 
-        ccc.YXShowPic = YX_ShowPic;
-        ccc.YXStat1 = YX_Stat1;
-        ccc.YXStat2 = YX_Stat2;
-        ccc.YXStat3 = YX_Stat3;
+        article.YXShowPic = YX_ShowPic;
+        article.YXStat1 = YX_Stat1;
+        article.YXStat2 = YX_Stat2;
+        article.YXStat3 = YX_Stat3;
 
-        ccc.YXContent1 = WebHtmlEditor1.Html;
-        ccc.YXChannelID = Convert.ToInt32(Request["ChannelID"]);
+        article.YXContent1 = WebHtmlEditor1.Html;
+        article.YXChannelID = Convert.ToInt32(Request["ChannelID"]);
         // The add time is reset to the current time on every edit.
-        ccc.YXAddtime = DateTime.Now;
+        article.YXAddtime = DateTime.Now;
 
 
-        ccc.updatenews(Convert.ToInt32(YX_ID));
+        article.updatenews(Convert.ToInt32(YX_ID));
 
         DrabeTra_fc.Show_Msg("操作成功！", "YX_News.aspx?YX_FS=Admin&ChannelID=" + Request["ChannelID"]);
     }
@@ -180,8 +180,8 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         // refused.
         string Sql = "select Count(yx_id) from yx_CmsArticle where yx_newsclass=(select yx_id from YX_Article_CMSClass where YX_id=" + YX_ID +
             " and yx_articletype=1) and yx_id<>" + yx_newsid + "";
-        YX_sql tt = new YX_sql();
-        int ret = tt.YX_Execint(Sql);
+        YX_sql cdb = new YX_sql();
+        int ret = cdb.YX_Execint(Sql);
         if (ret > 0) return false;
         return true;
 

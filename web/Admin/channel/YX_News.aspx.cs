@@ -6,8 +6,6 @@ using DrabeTra;
 
 public partial class Admin_channel_YX_News : System.Web.UI.Page
 {
-    public int num;
-
     private int fla;
 
     private YX_sql Exc_sql = new YX_sql();
@@ -119,21 +117,21 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                 {
                     sh_flag = 0;
                 }
-                DrabeTra.DrabeTra_cmsArticle ch_cmsno = new DrabeTra.DrabeTra_cmsArticle();
-                ch_cmsno.YXnestitle = CH2.Text;
+                DrabeTra.DrabeTra_cmsArticle article = new DrabeTra.DrabeTra_cmsArticle();
+                article.YXnestitle = CH2.Text;
                 // Same form value as ClassID, already known to be non-zero.
-                ch_cmsno.YXnewsclass = (int)(Int16.Parse(Request.Form["classroot"]));
-                ch_cmsno.YXNewsSH = sh_flag;
-                ch_cmsno.YXPicUrl = imgUrl.Value;
-                ch_cmsno.YXShowPic = showpic;
-                ch_cmsno.YXStat1 = stat1_flag;
-                ch_cmsno.YXStat2 = stat2_flag;
-                ch_cmsno.YXStat3 = stat3_flag;
-                ch_cmsno.YXViewNum = articleNum;
-                ch_cmsno.YXContent1 = WebHtmlEditor1.Html;
-                ch_cmsno.YXAddtime = System.DateTime.Now;
-                ch_cmsno.YXChannelID = Convert.ToInt16(HiddenField1.Value);
-                ch_cmsno.AddNews();
+                article.YXnewsclass = Int16.Parse(Request.Form["classroot"]);
+                article.YXNewsSH = sh_flag;
+                article.YXPicUrl = imgUrl.Value;
+                article.YXShowPic = showpic;
+                article.YXStat1 = stat1_flag;
+                article.YXStat2 = stat2_flag;
+                article.YXStat3 = stat3_flag;
+                article.YXViewNum = articleNum;
+                article.YXContent1 = WebHtmlEditor1.Html;
+                article.YXAddtime = System.DateTime.Now;
+                article.YXChannelID = Convert.ToInt16(HiddenField1.Value);
+                article.AddNews();
                 DrabeTra.DrabeTra_fc.Show_Msg("添加新闻成功！", "YX_News.aspx?ChannelID=" + HiddenField1.Value);
         }
         else
@@ -152,10 +150,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
     {
         // Drops the last character: "1,2," becomes "1,2". An empty string gives -1 and Substring
         // throws.
-        int le = str.Length - 1;
-        string res = "";
-        res = str.Substring(0, le);
-        return res;
+        return str.Substring(0, str.Length - 1);
     }
 
     private bool Check_Class(int YX_ID)
@@ -165,8 +160,8 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         DataSet ds = cdb.Db_ds(sql, "isdel");
         // Rows[0] requires the class row to exist. Any non-zero YX_Child means the class has
         // children.
-        int num1 = Convert.ToInt16(ds.Tables["isdel"].Rows[0]["YX_Child"]);
-        if (num1 != 0)
+        int childCount = Convert.ToInt16(ds.Tables["isdel"].Rows[0]["YX_Child"]);
+        if (childCount != 0)
             return false;
         else
             return true;
@@ -247,7 +242,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         ///前一页
         if (!idst.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + Convert.ToInt32(cur - 1) + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (cur - 1) + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
         }
 
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=1&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
@@ -255,7 +250,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         ///下一页
         if (!idst.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + Convert.ToInt32(cur + 1) + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (cur + 1) + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
         }
         //最后一页
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + idst.PageCount + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
@@ -329,13 +324,13 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         ///前一页
         if (!idst.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + Convert.ToInt32(cur - 1) + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (cur - 1) + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=1&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
         ///下一页
         if (!idst.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + Convert.ToInt32(cur + 1) + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (cur + 1) + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
         }
         //最后一页
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + idst.PageCount + "&YX_fla=" + YX_flag + "&classroot=" + classid + "&YX_FS=" + Request.QueryString["YX_FS"] + "&ChannelID=" + Request["ChannelID"];
@@ -420,15 +415,15 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         // This local hides the field.
         YX_sql Exc_sql = new YX_sql();
         Exc_sql.Open();
-        string t1 = DropDownList1.SelectedValue;
+        string action = DropDownList1.SelectedValue;
         string str_cl = SafeIdList(Request.Form["YX_CH"]);
         string sqll = "";
         if (str_cl != "")
         {
             //按ID排审核 
-            if (t1 == "0")
+            if (action == "0")
                 sqll = "update YX_CmsArticle set YX_SH=1 where YX_ID in (" + str_cl + ")";
-            else if (t1 == "1")//排除
+            else if (action == "1")//排除
             {
                 //如果是删除的并且其对应的html已经存在则删除对应的html
                 string[] strarr = str_cl.Split(',');
@@ -439,27 +434,27 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                 }
                 sqll = "delete from  YX_CmsArticle where YX_ID in (" + str_cl + ")";
             }
-            else if (t1 == "10")//审批打回
+            else if (action == "10")//审批打回
             {
                 sqll = "update YX_CmsArticle set YX_SH=0 where YX_ID in (" + str_cl + ")";
 
             }
-            else if (t1 == "6")//推荐
+            else if (action == "6")//推荐
                 sqll = "update YX_CmsArticle set YX_Stat1=1 where YX_ID in (" + str_cl + ")";
-            else if (t1 == "7")//不推荐
+            else if (action == "7")//不推荐
                 sqll = "update YX_CmsArticle set YX_Stat1=0 where YX_ID in (" + str_cl + ")";
-            else if (t1 == "4") //固顶
+            else if (action == "4") //固顶
                 sqll = "update YX_CmsArticle set YX_Stat3=1 where YX_ID in (" + str_cl + ")";
-            else if (t1 == "5")//不固定
+            else if (action == "5")//不固定
                 sqll = "update YX_CmsArticle set YX_Stat3=0 where YX_ID in (" + str_cl + ")";
-            else if (t1 == "2")//热点
+            else if (action == "2")//热点
                 sqll = "update YX_CmsArticle set YX_Stat2=1 where YX_ID in (" + str_cl + ")";
-            else if (t1 == "3")//不热点
+            else if (action == "3")//不热点
                 sqll = "update YX_CmsArticle set YX_Stat2=0 where YX_ID in (" + str_cl + ")";
         }
         // Options 8 and 9 act on the whole channel whatever rows are ticked, and replace any
         // statement built above.
-        if (t1 == "8")
+        if (action == "8")
         {
             //清空
             sqll = "select * from YX_CmsArticle where YX_ChannelID=" + Convert.ToInt32(Request["ChannelID"]);
@@ -473,7 +468,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
             dr.Close();
             sqll = "delete from YX_CmsArticle where YX_ChannelID=" + Convert.ToInt32(Request["ChannelID"]);
         }
-        else if (t1 == "9")
+        else if (action == "9")
         {
             sqll = "update YX_CmsArticle set YX_SH=1 where YX_ChannelID=" + Convert.ToInt32(Request["ChannelID"]);
         }
@@ -549,9 +544,9 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         // that is not single-page passes.
         string sql = "select Count(yx_id) from yx_CmsArticle where yx_newsclass=(select yx_id from YX_Article_CMSClass where YX_id=" + YX_ID + " and yx_articletype=1)";
         YX_sql cdb = new YX_sql();
-        int num1 = cdb.YX_Execint(sql);
+        int count = cdb.YX_Execint(sql);
         // False only when a single-page class already holds at least one article.
-        if (num1 > 0)
+        if (count > 0)
             return false;
         else
             return true;
