@@ -86,12 +86,12 @@ public partial class Admin_YX_user_YX_UserCollection : System.Web.UI.Page
         Label2.Text = "共有" + pgds.DataSourceCount + "条记录　" + pgds.PageSize + "/页";
         if (!pgds.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (Convert.ToInt32(currentpage) - 1);//上一页
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (currentpage - 1);//上一页
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=1";//第一页
         if (!pgds.IsLastPage)//下一页，判断当前页是否为最后一页。    
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (Convert.ToInt32(currentpage) + 1);
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (currentpage + 1);
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + pgds.PageCount;//最后一页
         if (!IsPostBack)
@@ -131,12 +131,12 @@ public partial class Admin_YX_user_YX_UserCollection : System.Web.UI.Page
         Label2.Text = "共有" + pgds.DataSourceCount + "条记录　" + pgds.PageSize + "/页";
         if (!pgds.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (Convert.ToInt32(currentpage) - 1);//上一页
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (currentpage - 1);//上一页
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=1";//第一页
         if (!pgds.IsLastPage)//下一页，判断当前页是否为最后一页。    
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (Convert.ToInt32(currentpage) + 1);
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (currentpage + 1);
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + pgds.PageCount;//最后一页
         if (!IsPostBack)

@@ -18,7 +18,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            OderShowBind(Request.QueryString["YX_MID"]);
+            UserShowBind(Request.QueryString["YX_MID"]);
             //会员等级
             Exsql.Open();
             try
@@ -44,7 +44,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         }
     }
 
-    protected void OderShowBind(string orderId)
+    protected void UserShowBind(string userId)
     {
         //连接到数据库并打开
         try
@@ -58,7 +58,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
 
         string sql0 = "SELECT * FROM YX_UserInfo WHERE YX_UserID=@YX_UserID";
         SqlCommand dbcmd0 = new SqlCommand(sql0, Exsql.con);
-        dbcmd0.Parameters.AddWithValue("@YX_UserID", orderId);
+        dbcmd0.Parameters.AddWithValue("@YX_UserID", userId);
         SqlDataReader dbrd0 = null;
         try
         {
