@@ -20,7 +20,7 @@ public partial class VipUser_DelColl : System.Web.UI.Page
 
         if (Request.QueryString["id"] != null)
         {
-            DelColl(Request.QueryString["id"].ToString());
+            DelColl(Request.QueryString["id"]);
         }
     }
 

@@ -25,8 +25,7 @@ public partial class VipUser_Left_vip : System.Web.UI.UserControl
 
         if (Session["myCartTable"] != null)
         {
-            DataTable tempCartTable = new DataTable("nowCartTable3");
-            tempCartTable = (DataTable)Session["myCartTable"];
+            DataTable tempCartTable = (DataTable)Session["myCartTable"];
             int pno;
             int tNum = 0;
             if (tempCartTable.Rows.Count > 0)

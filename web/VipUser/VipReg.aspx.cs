@@ -140,7 +140,7 @@ public partial class VipUser_VipReg : System.Web.UI.Page
         objinster.Parameters.AddWithValue("@YX_ProductTel", ClearInputString(Request["vipptel"], Request["vipptel"].Length));
         objinster.Parameters.AddWithValue("@YX_ProductCode", ClearInputString(Request["vipppost"], Request["vipppost"].Length));
         objinster.Parameters.AddWithValue("@YX_ProductAddr", ClearInputString(Request["vippaddr"], Request["vippaddr"].Length));
-        objinster.Parameters.AddWithValue("@YX_LoginIP", ClearInputString(ipaddr.ToString(), ipaddr.ToString().Length));
+        objinster.Parameters.AddWithValue("@YX_LoginIP", ClearInputString(ipaddr, ipaddr.Length));
 
         //根据设置判断是否为校验用户，默认不校验
         objinster.Parameters.AddWithValue("@YX_SHE", adcheckinfo);
@@ -309,8 +309,7 @@ public partial class VipUser_VipReg : System.Web.UI.Page
         try
         {
             Exsql.Open();
-            string bank = "";
-            bank = Request.ServerVariables["REMOTE_ADDR"];
+            string lastip = Request.ServerVariables["REMOTE_ADDR"];
             string mdpassword = FormsAuthentication.HashPasswordForStoringInConfigFile(DrabeTra_fc.newstr(ClearInputString(Request["vippassword"], Request["vippassword"].Length)), "md5");
             string strInsert = "insert into bbs_user (name,password,sex,email,face,roleid,power,experience,lastip,islock,money,lasttime,jointime,isactivated) values (@name,@password,@sex,@email,@face,@roleid,@power,@experience,@lastip,@islock,@money,@lasttime,@jointime,@isactivated)";
             SqlCommand objinster = new SqlCommand(strInsert, Exsql.con);
@@ -338,7 +337,7 @@ public partial class VipUser_VipReg : System.Web.UI.Page
             objinster.Parameters[5].Value = 0;
             objinster.Parameters[6].Value = 1;
             objinster.Parameters[7].Value = 10;
-            objinster.Parameters[8].Value = bank;
+            objinster.Parameters[8].Value = lastip;
             objinster.Parameters[9].Value = 0;
             objinster.Parameters[10].Value = 10;
             objinster.Parameters[11].Value = DateTime.Now;

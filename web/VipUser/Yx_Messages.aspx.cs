@@ -132,7 +132,7 @@ public partial class VipUser_Yx_Messages : System.Web.UI.Page
     /// </summary>
     protected void Del()
     {
-        if (Request.QueryString["YX_MID"].ToString() != "")
+        if (Request.QueryString["YX_MID"] != "")
         {
 
             try
@@ -146,7 +146,7 @@ public partial class VipUser_Yx_Messages : System.Web.UI.Page
             int sendId = Convert.ToInt32(Session["userid"]);
             string strdel = "DELETE  FROM Yx_Messages WHERE Yx_ID=@Yx_ID AND Yx_SendID=@Yx_SendID";
             SqlCommand objdel = new SqlCommand(strdel, Exsql.con);
-            objdel.Parameters.AddWithValue("@Yx_ID", Request.QueryString["YX_MID"].ToString());
+            objdel.Parameters.AddWithValue("@Yx_ID", Request.QueryString["YX_MID"]);
             objdel.Parameters.AddWithValue("@Yx_SendID", sendId);
             try
             {

@@ -14,17 +14,17 @@ public partial class VipUser_Yx_OderSearch : System.Web.UI.Page
 {
     YX_sql Exc_sql = new YX_sql();
 
-    public string t1 = "";
-    public string t2 = "";
-    public string t3 = "";
-    public string t4 = "";
-    public string t5 = "";
-    public string t6 = "";
-    public string t7 = "";
-    public string t8 = "";
-    public string t9 = "";
-    public string t10 = "";
-    public string t11 = "";
+    public string orderFormId = "";
+    public string orderDate = "";
+    public string orderUser = "";
+    public string consigneeEmail = "";
+    public string consigneeTel = "";
+    public string consignee = "";
+    public string consigneeAddr = "";
+    public string consigneePost = "";
+    public string delivery = "";
+    public string sumPrice = "";
+    public string sumWB = "";
     protected void Page_Load(object sender, EventArgs e)
     {
 
@@ -56,20 +56,20 @@ public partial class VipUser_Yx_OderSearch : System.Web.UI.Page
 
 
 
-                BindDate(Session["username"].ToString(), Request.QueryString["id"].ToString());  //绑定会员信息
+                BindOrder(Session["username"].ToString(), Request.QueryString["id"]);  //绑定会员信息
 
 
-                sbHtml.Replace("{$Hope_SiteUserOrderID$}", t1);  //订单号
-                sbHtml.Replace("{$Hope_SiteUserOrderIDTime$}", t2);   //下单时间
-                sbHtml.Replace("{$Hope_SiteUser$}", t3); //会员号
-                sbHtml.Replace("{$Hope_SiteProSHR$}", t6); //收货人
-                sbHtml.Replace("{$Hope_SiteProShrEmail$}", t4); //收货人E-Mail
-                sbHtml.Replace("{$Hope_SiteProShrTel$}", t5);//收货人电话
-                sbHtml.Replace("{$Hope_SiteProAddr$}", t7); //快递地址
-                sbHtml.Replace("{$Hope_SiteProCode$}", t8); //邮政编码
-                sbHtml.Replace("{$Hope_SiteProVoit$}", t9);//配送方式
-                sbHtml.Replace("{$Hope_SiteProMany$}", t10); //支付方式
-                sbHtml.Replace("{$Hope_SiteOrderPro$}", OderShowBind(Request.QueryString["id"].ToString())); //绑定购物车
+                sbHtml.Replace("{$Hope_SiteUserOrderID$}", orderFormId);  //订单号
+                sbHtml.Replace("{$Hope_SiteUserOrderIDTime$}", orderDate);   //下单时间
+                sbHtml.Replace("{$Hope_SiteUser$}", orderUser); //会员号
+                sbHtml.Replace("{$Hope_SiteProSHR$}", consignee); //收货人
+                sbHtml.Replace("{$Hope_SiteProShrEmail$}", consigneeEmail); //收货人E-Mail
+                sbHtml.Replace("{$Hope_SiteProShrTel$}", consigneeTel);//收货人电话
+                sbHtml.Replace("{$Hope_SiteProAddr$}", consigneeAddr); //快递地址
+                sbHtml.Replace("{$Hope_SiteProCode$}", consigneePost); //邮政编码
+                sbHtml.Replace("{$Hope_SiteProVoit$}", delivery);//配送方式
+                sbHtml.Replace("{$Hope_SiteProMany$}", sumPrice); //支付方式
+                sbHtml.Replace("{$Hope_SiteOrderPro$}", OderShowBind(Request.QueryString["id"])); //绑定购物车
 
                 sbHtml.Replace("{$Hope_Skin$}", xs.SitSkinName());
 
@@ -78,7 +78,7 @@ public partial class VipUser_Yx_OderSearch : System.Web.UI.Page
         }
     }
 
-    private void BindDate(string id, string orderId)  //绑定会员的基本信息
+    private void BindOrder(string userName, string orderId)  //绑定会员的基本信息
     {
 
         try
@@ -95,7 +95,7 @@ public partial class VipUser_Yx_OderSearch : System.Web.UI.Page
         string OrderFormSearchSql = "Select * From YX_OrderForm where YX_OrderUser=@YX_OrderUser and YX_OrderFormID=@YX_OrderFormID";
 
         SqlCommand OrderFormSearch_cmd = new SqlCommand(OrderFormSearchSql, Exc_sql.con);
-        OrderFormSearch_cmd.Parameters.AddWithValue("@YX_OrderUser", id);
+        OrderFormSearch_cmd.Parameters.AddWithValue("@YX_OrderUser", userName);
         OrderFormSearch_cmd.Parameters.AddWithValue("@YX_OrderFormID", orderId);
         OrderFormSearch_dr = OrderFormSearch_cmd.ExecuteReader();
 
@@ -103,17 +103,17 @@ public partial class VipUser_Yx_OderSearch : System.Web.UI.Page
         {
             if (OrderFormSearch_dr.Read() == true)
             {
-                t1 = OrderFormSearch_dr["YX_OrderFormID"].ToString();
-                t2 = OrderFormSearch_dr["YX_OrderDate"].ToString();
-                t3 = OrderFormSearch_dr["YX_OrderUser"].ToString();
-                t4 = OrderFormSearch_dr["YX_RGoodsEmail"].ToString();
-                t5 = OrderFormSearch_dr["YX_RGoodsTel"].ToString();
-                t6 = OrderFormSearch_dr["YX_RGoodsUser"].ToString();
-                t7 = OrderFormSearch_dr["YX_RGoodsAddr"].ToString();
-                t8 = OrderFormSearch_dr["YX_RGoodsCode"].ToString();
-                t9 = OrderFormSearch_dr["YX_RGoodsFY"].ToString();
-                t10 = Convert.ToDouble(OrderFormSearch_dr["YX_SumPrice"]).ToString("0.00");
-                t11 = Convert.ToDouble(OrderFormSearch_dr["YX_SumWB"]).ToString("0.00");
+                orderFormId = OrderFormSearch_dr["YX_OrderFormID"].ToString();
+                orderDate = OrderFormSearch_dr["YX_OrderDate"].ToString();
+                orderUser = OrderFormSearch_dr["YX_OrderUser"].ToString();
+                consigneeEmail = OrderFormSearch_dr["YX_RGoodsEmail"].ToString();
+                consigneeTel = OrderFormSearch_dr["YX_RGoodsTel"].ToString();
+                consignee = OrderFormSearch_dr["YX_RGoodsUser"].ToString();
+                consigneeAddr = OrderFormSearch_dr["YX_RGoodsAddr"].ToString();
+                consigneePost = OrderFormSearch_dr["YX_RGoodsCode"].ToString();
+                delivery = OrderFormSearch_dr["YX_RGoodsFY"].ToString();
+                sumPrice = Convert.ToDouble(OrderFormSearch_dr["YX_SumPrice"]).ToString("0.00");
+                sumWB = Convert.ToDouble(OrderFormSearch_dr["YX_SumWB"]).ToString("0.00");
             }
             else
             {

@@ -14,11 +14,11 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
 {
     ////定义变量；
     YX_sql Exsql = new YX_sql();
-    public string t1 = "1";
-    public string t2 = "1";
-    public string t3 = "1";
-    public string t4 = "";
-    public string t5 = "";
+    public string consignee = "1";
+    public string consigneeAddr = "1";
+    public string consigneeEmail = "1";
+    public string consigneePost = "";
+    public string consigneeTel = "";
     protected void Page_Load(object sender, EventArgs e)
     {
         if (Session["userid"] == null)  //判断用户是否登陆
@@ -45,11 +45,11 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
             strResult = YX.GetStaticTag(strResult);		//取得静态标签内容
             strResult = YX.GetStaticTag(strResult);
             sbHtml.Append(strResult);
-            sbHtml.Replace("{$Hope_ProUserName$}", HttpUtility.HtmlEncode(t1));
-            sbHtml.Replace("{$Hope_ProUserEmail$}", HttpUtility.HtmlEncode(t3));
-            sbHtml.Replace("{$Hope_ProUserAddr$}", HttpUtility.HtmlEncode(t2));
-            sbHtml.Replace("{$Hope_ProUserPost$}", HttpUtility.HtmlEncode(t4));
-            sbHtml.Replace("{$Hope_ProUserTel$}", HttpUtility.HtmlEncode(t5));
+            sbHtml.Replace("{$Hope_ProUserName$}", HttpUtility.HtmlEncode(consignee));
+            sbHtml.Replace("{$Hope_ProUserEmail$}", HttpUtility.HtmlEncode(consigneeEmail));
+            sbHtml.Replace("{$Hope_ProUserAddr$}", HttpUtility.HtmlEncode(consigneeAddr));
+            sbHtml.Replace("{$Hope_ProUserPost$}", HttpUtility.HtmlEncode(consigneePost));
+            sbHtml.Replace("{$Hope_ProUserTel$}", HttpUtility.HtmlEncode(consigneeTel));
             sbHtml.Replace("{$Hope_Skin$}", YX.SitSkinName());
             Response.Write(sbHtml.ToString());
         }
@@ -58,7 +58,7 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
     protected void Update()
     {
 
-        int Pid = Convert.ToInt32(Session["userid"]);
+        int userId = Convert.ToInt32(Session["userid"]);
 
         try
         {
@@ -68,7 +68,7 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
         {
             Response.Write("数据库连接失败！<br>" + e.Message);
         }
-        string usql = "UPDATE YX_UserInfo SET YX_ProductAddr=@YX_ProductAddr,YX_ProductEmail=@YX_ProductEmail,YX_ProductCode=@YX_ProductCode,YX_ProductTel=@YX_ProductTel,YX_ProductPerson=@YX_ProductPerson where YX_UserID=" + Pid + "";
+        string usql = "UPDATE YX_UserInfo SET YX_ProductAddr=@YX_ProductAddr,YX_ProductEmail=@YX_ProductEmail,YX_ProductCode=@YX_ProductCode,YX_ProductTel=@YX_ProductTel,YX_ProductPerson=@YX_ProductPerson where YX_UserID=" + userId + "";
         SqlCommand ucmd = new SqlCommand(usql, Exsql.con);
         ucmd.Parameters.Add(new SqlParameter("@YX_ProductAddr", SqlDbType.VarChar, 50));
         ucmd.Parameters.Add(new SqlParameter("@YX_ProductEmail", SqlDbType.VarChar, 50));
@@ -88,7 +88,7 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
 
     }
 
-    protected void ProInfoShowBind(string orderId)
+    protected void ProInfoShowBind(string userId)
     {
         try
         {
@@ -101,7 +101,7 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
 
         string Esql = "SELECT * FROM YX_UserInfo WHERE YX_UserID=@YX_UserID";
         SqlCommand Ecmd = new SqlCommand(Esql, Exsql.con);
-        Ecmd.Parameters.AddWithValue("@YX_UserID", orderId);
+        Ecmd.Parameters.AddWithValue("@YX_UserID", userId);
         SqlDataReader Edr = null;
 
         try
@@ -117,11 +117,11 @@ public partial class VipUser_Yx_ProVipInfo : System.Web.UI.Page
 
         if (Edr.Read())
         {
-            t1 = Edr["YX_ProductPerson"].ToString();
-            t2 = Edr["YX_ProductAddr"].ToString();
-            t3 = Edr["YX_ProductEmail"].ToString();
-            t4 = Edr["YX_ProductCode"].ToString();
-            t5 = Edr["YX_ProductTel"].ToString();
+            consignee = Edr["YX_ProductPerson"].ToString();
+            consigneeAddr = Edr["YX_ProductAddr"].ToString();
+            consigneeEmail = Edr["YX_ProductEmail"].ToString();
+            consigneePost = Edr["YX_ProductCode"].ToString();
+            consigneeTel = Edr["YX_ProductTel"].ToString();
         }
         else
         {

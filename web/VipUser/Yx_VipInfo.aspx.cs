@@ -12,25 +12,24 @@ using System.Text;
 
 public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
 {
-    public int t12;
+    public int userSex;
     //定义相应的字符串变量；
 
 
     ////定义变量；
-    public string t1 = "";
-    public string t2 = "";
-    public string t3 = "";
-    public string t4 = "";
-    public string t5 = "";
-    public string t6 = "";
-    public string t7 = "";
-    public string t8 = "";
-    public string t9 = "";
-    public string t10 = "";
-    public string t11 = "";
-    public string t13 = "";
-    public string t14 = "";
-    public string t15 = "";
+    public string userAddr = "";
+    public string userAnswer = "";
+    public string userBirthday = "";
+    public string userEmail = "";
+    public string userHttp = "";
+    public string userMobile = "";
+    public string userMsn = "";
+    public string userPost = "";
+    public string userQQ = "";
+    public string userQuestion = "";
+    public string userTel = "";
+    public string userTname = "";
+    public string sexRadios = "";
     YX_sql Exsql = new YX_sql();				//实例化数据公共类		
 
     protected void Page_Load(object sender, EventArgs e)
@@ -51,7 +50,7 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
             else
             {
 
-                OderShowBind();
+                InfoShowBind();
 
                 string strResult = "";	//取得模版	
                 StringBuilder sbHtml = new StringBuilder();	//存储最终输出结果	
@@ -63,19 +62,19 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
                 strResult = YX.GetStaticTag(strResult);		//取得静态标签内容
                 strResult = YX.GetStaticTag(strResult);		//各种内容
                 sbHtml.Append(strResult);
-                sbHtml.Replace("{$Hope_UserWebSit$}", t6);
-                sbHtml.Replace("{$Hope_UserEmail$}", t5);
-                sbHtml.Replace("{$Hope_UserTName$}", t14);
-                sbHtml.Replace("{$Hope_UserBirthday$}", t4);
-                sbHtml.Replace("{$Hope_UserAddr$}", t2);
-                sbHtml.Replace("{$Hope_UserPost$}", t9);
-                sbHtml.Replace("{$Hope_UserMovePhoto$}", t7);
-                sbHtml.Replace("{$Hope_UserTel$}", t13);
-                sbHtml.Replace("{$Hope_UserQQ$}", t10);
-                sbHtml.Replace("{$Hope_UserMSN$}", t8);
-                sbHtml.Replace("{$Hope_UserSex$}", t15);
-                sbHtml.Replace("{$Hope_UserAnswer$}", t3);
-                sbHtml.Replace("{$Hope_UserQuestion$}", t11);
+                sbHtml.Replace("{$Hope_UserWebSit$}", userHttp);
+                sbHtml.Replace("{$Hope_UserEmail$}", userEmail);
+                sbHtml.Replace("{$Hope_UserTName$}", userTname);
+                sbHtml.Replace("{$Hope_UserBirthday$}", userBirthday);
+                sbHtml.Replace("{$Hope_UserAddr$}", userAddr);
+                sbHtml.Replace("{$Hope_UserPost$}", userPost);
+                sbHtml.Replace("{$Hope_UserMovePhoto$}", userMobile);
+                sbHtml.Replace("{$Hope_UserTel$}", userTel);
+                sbHtml.Replace("{$Hope_UserQQ$}", userQQ);
+                sbHtml.Replace("{$Hope_UserMSN$}", userMsn);
+                sbHtml.Replace("{$Hope_UserSex$}", sexRadios);
+                sbHtml.Replace("{$Hope_UserAnswer$}", userAnswer);
+                sbHtml.Replace("{$Hope_UserQuestion$}", userQuestion);
                 sbHtml.Replace("{$Hope_Skin$}", YX.SitSkinName());
 
                 strResult = YX.ReplaceHtmlTag(strResult);	//检查是否有没替换的标签(包括HTML标签)
@@ -85,7 +84,7 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
     }
 
 
-    protected void OderShowBind()
+    protected void InfoShowBind()
     {
 
         try
@@ -115,28 +114,28 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
 
         if (Edr.Read())
         {
-            t2 = Edr["YX_UserAddr"].ToString();
-            t3 = Edr["YX_UserAnswer"].ToString();
-            t4 = Edr["YX_UserBrithday"].ToString();
-            t5 = Edr["YX_UserEmail"].ToString();
-            t6 = Edr["YX_UserHttp"].ToString();
-            t7 = Edr["YX_Mobel"].ToString();
-            t8 = Edr["YX_UserMSN"].ToString();
-            t9 = Edr["YX_UserCode"].ToString();
-            t10 = Edr["YX_UserQQ"].ToString();
-            t11 = Edr["YX_UserPwdQuestion"].ToString();
-            t12 = Convert.ToInt32(Edr["YX_UserSex"].ToString());
-            t13 = Edr["YX_UserTel"].ToString();
-            t14 = Edr["YX_UserTname"].ToString();
+            userAddr = Edr["YX_UserAddr"].ToString();
+            userAnswer = Edr["YX_UserAnswer"].ToString();
+            userBirthday = Edr["YX_UserBrithday"].ToString();
+            userEmail = Edr["YX_UserEmail"].ToString();
+            userHttp = Edr["YX_UserHttp"].ToString();
+            userMobile = Edr["YX_Mobel"].ToString();
+            userMsn = Edr["YX_UserMSN"].ToString();
+            userPost = Edr["YX_UserCode"].ToString();
+            userQQ = Edr["YX_UserQQ"].ToString();
+            userQuestion = Edr["YX_UserPwdQuestion"].ToString();
+            userSex = Convert.ToInt32(Edr["YX_UserSex"].ToString());
+            userTel = Edr["YX_UserTel"].ToString();
+            userTname = Edr["YX_UserTname"].ToString();
 
             //1为男0为女
-            if (t12 == 1)
+            if (userSex == 1)
             {
-                t15 = "<table id='vipsex' border='0' style='width:150px;'><tr><td><input id='vipsex' type='radio' name='vipsex' value='0' />	<label for='vipsex_0'>女</label></td><td><input id='vipsex' type='radio' name='vipsex' value='1' checked='checked' /><label for='vipsex_1'>男</label></td></tr></table>";
+                sexRadios = "<table id='vipsex' border='0' style='width:150px;'><tr><td><input id='vipsex' type='radio' name='vipsex' value='0' />	<label for='vipsex_0'>女</label></td><td><input id='vipsex' type='radio' name='vipsex' value='1' checked='checked' /><label for='vipsex_1'>男</label></td></tr></table>";
             }
             else
             {
-                t15 = "<table id='vipsex' border='0' style='width:150px;'><tr><td><input id='vipsex' type='radio' name='vipsex' value='0'  checked='checked' />	<label for='vipsex_0'>女</label></td><td><input id='vipsex' type='radio' name='vipsex' value='1' /><label for='vipsex_1'>男</label></td></tr></table>";
+                sexRadios = "<table id='vipsex' border='0' style='width:150px;'><tr><td><input id='vipsex' type='radio' name='vipsex' value='0'  checked='checked' />	<label for='vipsex_0'>女</label></td><td><input id='vipsex' type='radio' name='vipsex' value='1' /><label for='vipsex_1'>男</label></td></tr></table>";
             }
         }
         else
@@ -149,8 +148,7 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
 
     protected void Update()
     {
-        string IDNumber;
-        IDNumber = Session["userid"].ToString();
+        string userId = Session["userid"].ToString();
         try
         {
             Exsql.Open();
@@ -190,7 +188,7 @@ public partial class VipUser_Yx_VipInfo : System.Web.UI.Page
         ucmd.Parameters.AddWithValue("@YX_UserSex", ClearInputString(Request["vipsex"], Request["vipsex"].Length));
         ucmd.Parameters.AddWithValue("@YX_UserTel", ClearInputString(Request["viptel"], Request["viptel"].Length));
         ucmd.Parameters.AddWithValue("@YX_UserTname", ClearInputString(Request["viprealname"], Request["viprealname"].Length));
-        ucmd.Parameters.AddWithValue("@YX_UserID", IDNumber);
+        ucmd.Parameters.AddWithValue("@YX_UserID", userId);
         try
         {
             ucmd.ExecuteNonQuery();

@@ -61,11 +61,11 @@ public partial class VipUser_Yx_VipOder : System.Web.UI.Page
         string Esql = "SELECT * FROM YX_OrderForm WHERE YX_OrderUser=@YX_OrderUser and YX_Ok=1 ORDER BY YX_OrderDate DESC";
         try
         {
-            SqlDataAdapter Edr = new SqlDataAdapter(Esql, Exsql.con);
-            Edr.SelectCommand.Parameters.AddWithValue("@YX_OrderUser", userName);
-            DataSet Eda = new DataSet();//创建DataSet() 
-            Edr.Fill(Eda, "TempHtml");//填充DataSet，表名为TempHtml 
-            DataTable NodeTable = Eda.Tables["TempHtml"];
+            SqlDataAdapter Eda = new SqlDataAdapter(Esql, Exsql.con);
+            Eda.SelectCommand.Parameters.AddWithValue("@YX_OrderUser", userName);
+            DataSet Eds = new DataSet();//创建DataSet() 
+            Eda.Fill(Eds, "TempHtml");//填充DataSet，表名为TempHtml 
+            DataTable NodeTable = Eds.Tables["TempHtml"];
             for (int i = 0; i < NodeTable.Rows.Count; i++)
             {
                 DataRow Par = NodeTable.Rows[i];
