@@ -133,24 +133,24 @@ public partial class Basket : System.Web.UI.Page
         DataSet ds = new DataSet();
         DataTable dtCartTable = new DataTable("CartTable");
         ds.Tables.Add(dtCartTable);
-        DataColumn dcStoreID = new DataColumn("YX_ProID", Type.GetType("System.Int32"));
-        ds.Tables["CartTable"].Columns.Add(dcStoreID);
-        dcStoreID = new DataColumn("YX_OrderProNum", Type.GetType("System.Int32"));
-        dcStoreID.DefaultValue = 1;
-        ds.Tables["CartTable"].Columns.Add(dcStoreID);
-        dcStoreID = new DataColumn("YX_ProName", Type.GetType("System.String"));
-        ds.Tables["CartTable"].Columns.Add(dcStoreID);
-        dcStoreID = new DataColumn("YX_Price", Type.GetType("System.Double"));
-        ds.Tables["CartTable"].Columns.Add(dcStoreID);
-        dcStoreID = new DataColumn("YX_ShopPrice", Type.GetType("System.Double"));
-        ds.Tables["CartTable"].Columns.Add(dcStoreID);
-        dcStoreID = new DataColumn("ZK", Type.GetType("System.Double"));
-        ds.Tables["CartTable"].Columns.Add(dcStoreID);
-        dcStoreID = new DataColumn("TotalPrice", Type.GetType("System.Double"));
-        ds.Tables["CartTable"].Columns.Add(dcStoreID);
-        dcStoreID = new DataColumn("IsDeleted", Type.GetType("System.Int32"));
-        dcStoreID.DefaultValue = 0;
-        ds.Tables["CartTable"].Columns.Add(dcStoreID);
+        DataColumn column = new DataColumn("YX_ProID", Type.GetType("System.Int32"));
+        ds.Tables["CartTable"].Columns.Add(column);
+        column = new DataColumn("YX_OrderProNum", Type.GetType("System.Int32"));
+        column.DefaultValue = 1;
+        ds.Tables["CartTable"].Columns.Add(column);
+        column = new DataColumn("YX_ProName", Type.GetType("System.String"));
+        ds.Tables["CartTable"].Columns.Add(column);
+        column = new DataColumn("YX_Price", Type.GetType("System.Double"));
+        ds.Tables["CartTable"].Columns.Add(column);
+        column = new DataColumn("YX_ShopPrice", Type.GetType("System.Double"));
+        ds.Tables["CartTable"].Columns.Add(column);
+        column = new DataColumn("ZK", Type.GetType("System.Double"));
+        ds.Tables["CartTable"].Columns.Add(column);
+        column = new DataColumn("TotalPrice", Type.GetType("System.Double"));
+        ds.Tables["CartTable"].Columns.Add(column);
+        column = new DataColumn("IsDeleted", Type.GetType("System.Int32"));
+        column.DefaultValue = 0;
+        ds.Tables["CartTable"].Columns.Add(column);
         Session["myCartTable"] = dtCartTable;
     }
    
@@ -175,13 +175,12 @@ public partial class Basket : System.Web.UI.Page
         // Viewing the cart never changes it.
         if (Request.Params["mode"] != "view")
         {
-            DataTable dt = new DataTable("nowCartTable");
-            dt = (DataTable)Session["myCartTable"];
-            int yu = dt.Rows.Count;
+            DataTable dt = (DataTable)Session["myCartTable"];
+            int rowCount = dt.Rows.Count;
             int i = 0;
             bool found = false;
             // Linear search by product id that stops at the first match.
-            while (i < yu && found != true)
+            while (i < rowCount && found != true)
             {
                 int YX_ProID = int.Parse(dt.Rows[i][0].ToString());
                 // int.Parse throws for a non-numeric id. Page_Load catches it and writes the
@@ -263,8 +262,7 @@ public partial class Basket : System.Web.UI.Page
         if (Session["myCartTable"] != null)
         {
             double nowallprice = 0;
-            DataTable dttemp = new DataTable("nowCartTable3");
-            dttemp = (DataTable)Session["myCartTable"];
+            DataTable dttemp = (DataTable)Session["myCartTable"];
             if (dttemp.Rows.Count > 0)
             {
                 int i;
@@ -285,8 +283,7 @@ public partial class Basket : System.Web.UI.Page
         { 
             if (stemp != "")
             {
-                string stb = stemp;
-                strs = stb.Split(',');
+                strs = stemp.Split(',');
             }
         }
         catch { }
@@ -297,9 +294,7 @@ public partial class Basket : System.Web.UI.Page
     /// </summary>
     public double propic(double DZ, double Price)
     {
-        double price = 0;
-        price = DZ * Price * 0.1;
-        return price;
+        return DZ * Price * 0.1;
     }
     /// <summary>
     /// Returns the entry before the first comma. Throws when there is no comma, since IndexOf gives
@@ -307,11 +302,8 @@ public partial class Basket : System.Web.UI.Page
     /// </summary>
     public double DZ(string str)
     {
-        int num = str.IndexOf(",");
-        string str2 = "";
-        str2 = str.Substring(0, num);
-        double MyNum = Convert.ToDouble(str2);
-        return MyNum;
+        int comma = str.IndexOf(",");
+        return Convert.ToDouble(str.Substring(0, comma));
     }
       /// <summary>
       /// Rounds half up: floor(value × 10^digit + 0.5) / 10^digit. (2.25, 1) gives 2.3; (-2.25, 1)

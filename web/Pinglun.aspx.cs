@@ -37,10 +37,10 @@ public partial class Pinglun : System.Web.UI.Page
             ChangeHope_fc.Check_num(Request.QueryString["YX_MID"]);
             // This result is not kept. The list placed in the page comes from the second call
             // below.
-            BindPingLun(Request.QueryString["YX_MID"].ToString());
+            BindPingLun(Request.QueryString["YX_MID"]);
             // This fills proname, but the product name in the page comes from the YX_ProName query
             // value.
-            BindProName(Request.QueryString["YX_MID"].ToString());
+            BindProName(Request.QueryString["YX_MID"]);
             string html = "";
             ChangeHope_CMS CMS_Str = new ChangeHope_CMS();
             StringBuilder str_build = new StringBuilder();

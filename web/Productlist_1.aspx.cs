@@ -34,12 +34,12 @@ public partial class Productlist_1 : System.Web.UI.Page
         if (HttpContext.Current.Request["SearchText"] != null)
         {
             // The search text is HTML-encoded before it goes into the hint.
-            searchText = HttpUtility.HtmlEncode(HttpContext.Current.Request["SearchText"].ToString());
+            searchText = HttpUtility.HtmlEncode(HttpContext.Current.Request["SearchText"]);
             // A hint is shown only when both SearchText and SearchKind are given. Kinds 1, 2 and 3
             // mean name, keyword and product number; any other value means content.
             if (HttpContext.Current.Request["SearchKind"] != null)
             {
-                searchKind = HttpContext.Current.Request["SearchKind"].ToString();
+                searchKind = HttpContext.Current.Request["SearchKind"];
                 if (searchKind == "1")
                 {
                     searchDisplay = "<span style='padding-left:10px'>在商城中搜:商品名称<span class=orderclass2>“" + searchText + "”</span>有以下结果:</span><br>";
@@ -68,7 +68,7 @@ public partial class Productlist_1 : System.Web.UI.Page
         str_build.Append(html);
         str_build.Replace("{$Hope_Skin$}", CMS_str.SitSkinName());
         // When there is no search, the empty hint removes the placeholder.
-        str_build.Replace("{$Product_1_searchdisplay$}", searchDisplay.ToString());
+        str_build.Replace("{$Product_1_searchdisplay$}", searchDisplay);
         Response.Write(str_build.ToString());
     }
     //根据父路径取得栏目及其子栏目的ID

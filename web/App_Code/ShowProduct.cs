@@ -32,7 +32,6 @@ public class ShowProduct : System.Web.UI.Page
   public string Prokc;
   public string ProNum;
   YX_sql exsql = new YX_sql();
-  StringBuilder sql=new StringBuilder();
   HttpCookie Cooki = new HttpCookie("showpro");
   protected void Page_Load(object sender, EventArgs e)
   {
@@ -88,8 +87,8 @@ public class ShowProduct : System.Web.UI.Page
               Response.Cookies.Add(Cooki);
               Cooki.Value = (Request.Cookies["showpro"] ?? Cooki).Value;
               Response.Cookies.Add(Cooki);
-              HttpCookie obj = Response.Cookies["showpro"];
-              obj.Value = obj.Value + "," + id;
+              HttpCookie shown = Response.Cookies["showpro"];
+              shown.Value = shown.Value + "," + id;
               Cooki.Expires = DateTime.Now.Add(TimeSpan.FromMinutes(10));
               int i = Convert.ToInt32(id);
               ChangHope_Product Prod = new ChangHope_Product();
@@ -161,9 +160,9 @@ public class ShowProduct : System.Web.UI.Page
       {
           exsql.Open();
       }
-      catch (Exception eee)
+      catch (Exception ex)
       {
-          Response.Write("数据库连接时出错！" + eee.Message);
+          Response.Write("数据库连接时出错！" + ex.Message);
       }
       string strSql1 = "SELECT TOP 10 * FROM Yx_PingLun WHERE YX_MID=@YX_MID";
       SqlDataReader dr1 = null;
@@ -183,9 +182,9 @@ public class ShowProduct : System.Web.UI.Page
               returnstr = "<font color=#6699cc>暂无任何评论！</font>";
           }
       }
-      catch (Exception ee)
+      catch (Exception ex)
       {
-          Response.Write("查询商品评论时出错！" + ee.Message);
+          Response.Write("查询商品评论时出错！" + ex.Message);
       }
       if (dr1 != null) dr1.Close();
       exsql.Close();
@@ -193,11 +192,8 @@ public class ShowProduct : System.Web.UI.Page
   }
   private double DZ(string str)
   {
-      int k = str.IndexOf(",");
-      string str1 = "";
-      str1 = str.Substring(0, k);
-      double aaa = Convert.ToDouble(str1);
-      return aaa;
+      int comma = str.IndexOf(",");
+      return Convert.ToDouble(str.Substring(0, comma));
   }
   private double C1Round(double value, int digit)
   {
@@ -208,8 +204,6 @@ public class ShowProduct : System.Web.UI.Page
   }
   private double propic(double DZ, double Price)
   {
-      double vPrice = 0;
-      vPrice = DZ * Price * 0.1;
-      return vPrice;
+      return DZ * Price * 0.1;
   }
 }

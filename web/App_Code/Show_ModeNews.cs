@@ -18,20 +18,20 @@ public class Show_ModeNews : System.Web.UI.Page
     {
         ChangeHope_fc.Check_num(YX_ID);
         Exc_sql.Open();
-        string sql9 = "select YX_ClassName from YX_NewsClass where YX_ID=" + Convert.ToInt32(YX_ID);
-        SqlDataReader dr1 = Exc_sql.Re_dr(sql9);
-        if (dr1.Read())
+        string sql = "select YX_ClassName from YX_NewsClass where YX_ID=" + Convert.ToInt32(YX_ID);
+        SqlDataReader dr = Exc_sql.Re_dr(sql);
+        if (dr.Read())
         {
-            classname = "【" + dr1[0].ToString() + "】";
+            classname = "【" + dr[0].ToString() + "】";
         }
-        dr1.Close();
+        dr.Close();
         Exc_sql.Close();
         if (!IsPostBack)
         {
             string templatestr = "";
             ChangeHope_CMS cc = new ChangeHope_CMS();
             StringBuilder temp = new StringBuilder();
-            cc._ClassID = (int)Convert.ToInt16(YX_ID);
+            cc._ClassID = Convert.ToInt16(YX_ID);
             templatestr = cc.GetMob("Show_ModeNews", cc.TemplateID());
             templatestr = cc.GetUserTag(templatestr);
             templatestr = cc.ReplaceHtmlTag(templatestr);
